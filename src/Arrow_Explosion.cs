@@ -23,13 +23,13 @@ public class Arrow_Explosion : Arrow
         base.OnEnable();
         // The tier is reloaded only when the saved level differs from the cached one or nothing is
         // cached yet; a pooled arrow re-enabled at the same tier keeps its stats.
-        if (level == ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 0) && level != 0)
+        if (level == ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 1) && level != 0)
         {
             return;
         }
-        // A saved level of 0 with a non-ultimate bow reads index -1 and throws, so the selected
-        // bow must have a level of 1 to 4 saved.
-        level = ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 0);
+        // With no level saved yet the tier reads 1, the menu's default, so a new player's bow
+        // starts at tier 1.
+        level = ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 1);
         // The ultimate bow skips the table and keeps whatever damage values are already set; only
         // the radius and model follow the level.
         if(PlayerInfo.Instance.SelectedAttackBowType != "ultimate")

@@ -28,15 +28,15 @@ public class Arrow_Freeze : Arrow
         base.OnEnable();
         // The tier is reloaded only when the saved level changes, so pooled arrows keep their
         // cached freeze values.
-        if (level == ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 0) && level != 0)
+        if (level == ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 1) && level != 0)
         {
             return;
         }
-        level = ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 0);
+        level = ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 1);
 
         if(PlayerInfo.Instance.SelectedAttackBowType != "ultimate")
         {
-            // Level 0 reads index -1 here; only the ultimate bow avoids the table.
+            // An unsaved level reads as 1 here; only the ultimate bow avoids the table.
             var bowInfo = DataManager.Instance.Bow_FreezeList[level - 1];
             this.damage = bowInfo.damage;
         }

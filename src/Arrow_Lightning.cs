@@ -23,11 +23,11 @@ public class Arrow_Lightning : Arrow
         base.OnEnable();
         // The tier is reloaded only on a level change; the child damage and box width also persist
         // across pooled reuse.
-        if (level == ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 0) && level != 0)
+        if (level == ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 1) && level != 0)
         {
             return;
         }
-        level = ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 0);
+        level = ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 1);
         if(PlayerInfo.Instance.SelectedAttackBowType != "ultimate")
         {
             var bowInfo = DataManager.Instance.Bow_LightningList[level - 1];

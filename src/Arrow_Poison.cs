@@ -26,11 +26,11 @@ public class Arrow_Poison : Arrow
         base.OnEnable();
         // The tier is reloaded only on a level change, so the cached poison values survive pooled
         // reuse.
-        if (level == ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 0) && level != 0)
+        if (level == ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 1) && level != 0)
         {
             return;
         }
-        level = ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 0);
+        level = ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 1);
         if(PlayerInfo.Instance.SelectedAttackBowType != "ultimate")
         {
             var bowInfo = DataManager.Instance.Bow_PoisonList[level - 1];

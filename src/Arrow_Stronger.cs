@@ -20,13 +20,13 @@ public class Arrow_Stronger : Arrow
     {
         base.OnEnable();
 
-        // The tier is reloaded only when the saved level changes; level 0 with a non-ultimate bow
-        // reads index -1.
-        if (level == ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 0) && level != 0)
+        // The tier is reloaded only when the saved level changes; with no level saved it reads
+        // 1, the menu's default.
+        if (level == ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 1) && level != 0)
         {
             return;
         }
-        level = ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 0);
+        level = ObscuredPrefs.GetInt(PlayerInfo.Instance.SelectedAttackBowType, 1);
         if (PlayerInfo.Instance.SelectedAttackBowType != "ultimate")
         {
             BowInfo bowInfo = DataManager.Instance.Bow_StrongerList[level - 1];

@@ -319,7 +319,7 @@ public class AudioManager : MonoBehaviour
         ReadyBGM("Cave");
         ReadyBGM("BGM_01");
 
-        ReadySFX("arrow_exlposion", 1.0f, 1);
+        ReadySFX("arrow_explosion", 1.0f, 1);
         ReadySFX("arrow_poison", 1.0f, 1);
         ReadySFX("arrow_smite", 1.0f, 1);
         ReadySFX("arrow_frost", 1.0f, 1);

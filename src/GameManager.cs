@@ -218,6 +218,7 @@ public class GameManager : MonoBehaviour
                 }
             }
         }
+        PlayerInfo.Instance.SetLastHeight(playerLastPosition, lastST);
     }
 
     public void GamePause()

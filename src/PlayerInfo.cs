@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Ideas;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class PlayerInfo : MonoBehaviour {
@@ -113,7 +112,7 @@ public class PlayerInfo : MonoBehaviour {
         TotalScore = ObscuredPrefs.GetFloat("TotalScore", 0);
         SelectedAttackBowType = ObscuredPrefs.GetString("SelectedAttackBowType", "explosion");
         SelectedBowName = ObscuredPrefs.GetString("SelectedBowName", "Explosion_Bow1");
-        SelectedBowSourceName = ObscuredPrefs.GetString("SelectedBowSourceName", "Tier_1_stronger");
+        SelectedBowSourceName = ObscuredPrefs.GetString("SelectedBowSourceName", "Tier_1_explosion");
 
         //UI显示弓初始化
         ObscuredPrefs.SetBool("Explosion_Bow1", true);

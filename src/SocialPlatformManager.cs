@@ -4,11 +4,8 @@ using System.Text;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using PolyAndCode.UI;
 using System;
 using System.Collections.Generic;
-using AssemblyCSharp;
-using Stores;
 using UnityEngine.Purchasing;
 
 public class SocialPlatformManager : MonoBehaviour

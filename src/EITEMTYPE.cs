@@ -1,0 +1,6 @@
+/// <summary>
+/// Item types (Item.itemType); no value is in use.
+/// </summary>
+public enum EITEMTYPE
+{
+}

@@ -1,0 +1,56 @@
+// Stand-in for Unity's social API (UnityEngine.Social, UnityEngine.SocialPlatforms.ILocalUser): hands on to the activated platform.
+using System;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        // Set by GooglePlayGames.PlayGamesPlatform.Activate; there is no other platform.
+        internal static ISocialPlatform Active;
+
+        public static ILocalUser localUser
+        {
+            get { return Platform.localUser; }
+        }
+
+        public static void ShowLeaderboardUI()
+        {
+            Platform.ShowLeaderboardUI();
+        }
+
+        public static void ShowAchievementsUI()
+        {
+            Platform.ShowAchievementsUI();
+        }
+
+        static ISocialPlatform Platform
+        {
+            get
+            {
+                if (Active == null)
+                {
+                    throw new InvalidOperationException("No social platform is active: call PlayGamesPlatform.Activate() first.");
+                }
+                return Active;
+            }
+        }
+    }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+        void Authenticate(Action<bool> callback);
+    }
+
+    // What Social needs from the platform behind it.
+    internal interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+        void ShowLeaderboardUI();
+        void ShowAchievementsUI();
+    }
+}
