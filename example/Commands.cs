@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -32,7 +33,8 @@ public static class Commands
                 default: Console.WriteLine("unknown command: " + w[0]); return true;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException
+            || e is InvalidCastException || e is OverflowException)
         {
             Console.WriteLine("bad command: " + line + " (" + e.Message + ")");
             return true;
@@ -68,19 +70,29 @@ public static class Commands
         Console.WriteLine("no active object " + objectName + " with a button method " + method);
     }
 
-    /// <summary>Prints the object, whether it is active, and its active texts.</summary>
+    /// <summary>Prints the object (each active one of that name, else the first), whether it is active, and its active texts.</summary>
     public static void Show(string objectName)
     {
-        GameObject go = Host.Find(objectName);
-        if (go == null) { Host.Print(objectName + ": none"); return; }
-        Vector3 p = go.transform.position;
-        Host.Print(string.Format(Inv, "{0}: {1} at ({2:F2}, {3:F2})", objectName,
-            go.activeInHierarchy ? "active" : go.activeSelf ? "under an inactive parent" : "inactive", p.x, p.y));
-        SpriteRenderer sr = go.GetComponentInChildren<SpriteRenderer>();
-        if (sr != null && sr.sprite != null) Host.Print("  sprite: " + sr.sprite.name);
-        foreach (Text t in go.GetComponentsInChildren<Text>())
-            Host.Print("  " + t.gameObject.name + ": " + t.text);
-        foreach (TextMesh t in go.GetComponentsInChildren<TextMesh>())
-            Host.Print("  " + t.gameObject.name + ": " + t.text);
+        List<GameObject> found = Host.ActiveComponents<Transform>().Where(t => t.name == objectName).Select(t => t.gameObject).ToList();
+        if (found.Count == 0 && Host.Find(objectName) != null) found.Add(Host.Find(objectName));
+        if (found.Count == 0) Host.Print(objectName + ": none");
+        foreach (GameObject go in found)
+        {
+            Vector3 p = go.transform.position;
+            Host.Print(string.Format(Inv, "{0}: {1} at ({2:F2}, {3:F2})", objectName,
+                go.activeInHierarchy ? "active" : go.activeSelf ? "under an inactive parent" : "inactive", p.x, p.y));
+            SpriteRenderer sr = go.GetComponentInChildren<SpriteRenderer>();
+            if (sr != null && sr.sprite != null) Host.Print("  sprite: " + sr.sprite.name);
+            if (sr != null && (sr.color.r != 1f || sr.color.g != 1f || sr.color.b != 1f))
+                Host.Print(string.Format(Inv, "  tint: ({0:F2}, {1:F2}, {2:F2})", sr.color.r, sr.color.g, sr.color.b));
+            foreach (Image i in go.GetComponentsInChildren<Image>())
+                if (i.sprite != null) Host.Print("  " + i.gameObject.name + ": image " + i.sprite.name);
+            foreach (Text t in go.GetComponentsInChildren<Text>())
+                if (!string.IsNullOrEmpty(t.text)) Host.Print("  " + t.gameObject.name + ": " + t.text.Replace("\n", " "));
+            foreach (Button b in go.GetComponentsInChildren<Button>())
+                if (!b.enabled) Host.Print("  " + b.gameObject.name + ": disabled");
+            foreach (TextMesh t in go.GetComponentsInChildren<TextMesh>())
+                if (!string.IsNullOrEmpty(t.text)) Host.Print("  " + t.gameObject.name + ": " + t.text.Replace("\n", " "));
+        }
     }
 }

@@ -48,7 +48,7 @@ public static class PlayScenes
             GameObject sgm = Root("StageGameManager");
             StageGameManager s = sgm.AddComponent<StageGameManager>();
             roots.Add(sgm);
-            roots.Add(Block(null, "GoalBlock", -0.6f, 2.6f, "width_middle"));
+            roots.Add(Block(null, "GoalBlock", -0.8f, 2.4f, "width_middle"));
             Set(s, "goalBlock", roots[roots.Count - 1]);
         }
         if (genocide)
@@ -100,29 +100,29 @@ public static class PlayScenes
     /// <summary>Infinity's climb: moving, breaking and smite blocks, enemies, the middle boss and hazards.</summary>
     static void Level(List<GameObject> roots)
     {
-        GameObject moving = Block(null, "MovingBlock", -1.2f, 2.2f, "width_middle");
-        moving.AddComponent<Rigidbody2D>().isKinematic = true;
-        Set(moving.AddComponent<BlockMove>(), "moveTargetPosition", new Vector3(0.6f, 0, 0));
-        roots.Add(moving);
-
-        GameObject disposable = Block(null, "DisposableBlock", 1.0f, 3.8f, "width_middle");
+        GameObject disposable = Block(null, "DisposableBlock", -0.8f, 2.4f, "width_middle");
         disposable.AddComponent<BlockDisposable>();
         roots.Add(disposable);
 
-        GameObject smite = Block(null, "SmiteBlock", -0.8f, 5.4f, "height_large");
-        smite.tag = "BreakBlock";
-        smite.AddComponent<BlockSmite>();
-        roots.Add(smite);
-
-        GameObject rust = Block(null, "RustBlock", 1.2f, 7.0f, "width_middle");
+        GameObject rust = Block(null, "RustBlock", 1.0f, 4.0f, "width_middle");
         RustBlockTimer timer = Make("RustTimer", rust, 0, 0.4f).AddComponent<RustBlockTimer>();
         timer.circleImg = timer.gameObject.AddComponent<Image>();
         timer.leftTimeText = Label("RustTimeLeft", timer.gameObject);
         roots.Add(rust);
-        roots.Add(Block(null, "TopBlock", -1.0f, 8.6f, "width_middle"));
+
+        GameObject moving = Block(null, "MovingBlock", -1.3f, 5.6f, "width_middle");
+        moving.AddComponent<Rigidbody2D>().isKinematic = true;
+        Set(moving.AddComponent<BlockMove>(), "moveTargetPosition", new Vector3(0.6f, 0, 0));
+        roots.Add(moving);
+        roots.Add(Block(null, "TopBlock", 0.8f, 7.2f, "width_middle"));
+
+        GameObject smite = Block(null, "SmiteBlock", 2.3f, 2.2f, "height_large");
+        smite.tag = "BreakBlock";
+        smite.AddComponent<BlockSmite>();
+        roots.Add(smite);
 
         GameObject enemy = Scenes.EnemyObject("Enemy1", 3);
-        enemy.transform.position = new Vector3(2.0f, 1.4f, 0);
+        enemy.transform.position = new Vector3(2.0f, 1.3f, 0);
         roots.Add(enemy);
 
         GameObject boss = Scenes.EnemyObject("MiddleBoss", 10);
@@ -132,31 +132,31 @@ public static class PlayScenes
         mid.smashBlockObject = roots.Find(r => r.name == "TopBlock");
         roots.Add(boss);
 
-        GameObject barricade = Root("Barricade", 2.4f, 2.6f);
+        GameObject barricade = Root("Barricade", -2.65f, 0.6f);
         barricade.tag = "Barricade";
         Box(barricade, 0.3f, 0.8f, "Hazard", true);
         barricade.AddComponent<SpriteRenderer>();
         barricade.AddComponent<Barricade>();
         roots.Add(barricade);
 
-        GameObject icicle = Scenes.IcicleObject(2.6f, 4.4f);
+        GameObject icicle = Scenes.IcicleObject(2.6f, 3.2f);
         icicle.transform.rotation = Quaternion.Euler(0, 0, 180);
         roots.Add(icicle);
 
-        GameObject poison = Root("PoisonSkill", 2.2f, 5.0f);
+        GameObject poison = Root("PoisonSkill", -2.0f, 4.5f);
         PoisonSkill ps = poison.AddComponent<PoisonSkill>();
         ps.enemySpawnPoint = new[]
         {
-            Make("SpawnPoint1", poison, -0.6f, 0.8f).transform, Make("SpawnPoint2", poison, 0, 1.2f).transform,
+            Make("SpawnPoint1", poison, 0.6f, 0.8f).transform, Make("SpawnPoint2", poison, 0, 1.2f).transform,
             Make("SpawnPoint3", poison, 0.3f, 0.6f).transform
         };
         roots.Add(poison);
 
-        GameObject stronger = Root("StrongerSkill", 2.4f, 6.0f);
+        GameObject stronger = Root("StrongerSkill", 2.4f, 5.5f);
         stronger.AddComponent<StrongerSkill>();
         roots.Add(stronger);
 
-        GameObject mine = Root("Mine", 1.6f, 1.9f);
+        GameObject mine = Root("Mine", 1.8f, 3.0f);
         mine.layer = LayerMask.NameToLayer("Hazard");
         Circle(mine, 0.3f, true);
         GameObject warning = Make("MineWarning", mine);
@@ -206,7 +206,8 @@ public static class PlayScenes
         GameObject go = Root("Character", x, y);
         go.layer = LayerMask.NameToLayer("Character");
         go.tag = "Player";
-        go.AddComponent<Rigidbody2D>();
+        // Heavy enough that a deadly knock (an impulse of 60 to 75) throws it a few units, not off the level.
+        go.AddComponent<Rigidbody2D>().mass = 10f;
         BoxCollider2D body = Box(go, 0.32f, 0.72f);
         body.offset = new Vector2(0, 0.36f);
         GameObject hit = Make("HitBox", go);
@@ -349,8 +350,8 @@ public static class PlayScenes
         ch.arrowLeftText = Label("ArrowsLeft", inGame);
         ch.arrowLeftTextMax = Label("ArrowsMax", inGame);
         ui.stageText = Label("StageLabel", inGame);
-        Set(ui, "attackModeOnButton", Label("AttackModeOn", inGame, "[attack arrow]").gameObject);
-        Set(ui, "attackModeOffButton", Label("AttackModeOff", inGame, "[move arrow]").gameObject);
+        Set(ui, "attackModeOnButton", Label("AttackModeOn", inGame, "switch to the attack arrow").gameObject);
+        Set(ui, "attackModeOffButton", Label("AttackModeOff", inGame, "switch to the move arrow").gameObject);
         Set(ui, "notEnoughArrow", Label("NotEnoughArrow", inGame, "Not enough arrows!").gameObject);
         ui.damageTextGroup = Make("DamageTexts", inGame).transform;
         ui.damageTextSrcObj = Scenes.DamageTextPrefab;

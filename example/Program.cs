@@ -16,5 +16,7 @@ public static class Program
         {
             if (!Commands.Execute(line)) break;
         }
+        // Unity writes the prefs to disk when the application quits.
+        PlayerPrefs.Save();
     }
 }

@@ -65,7 +65,7 @@ public static class Scenes
             Resource("Prefabs/Particles/" + name, p);
         }
 
-        GameObject enemy = EnemyObject("Enemy", 3);
+        GameObject enemy = EnemyObject("Enemy", 2);
         enemy.AddComponent<EnemyController2>();
         Resource("Prefabs/Enemy", enemy);
         Resource("Prefabs/Enemy_Poison_mini", EnemyObject("Enemy_Poison_mini", 1));
@@ -80,8 +80,8 @@ public static class Scenes
         Label("DamageNumber", DamageTextPrefab);
         DamageTextPrefab.AddComponent<DamageText>();
         Host.MakeAsset(DamageTextPrefab);
-        BlastHorizontalPrefab = Host.MakeAsset(Blast("BlastHorizontal", 2f));
-        BlastVerticalPrefab = Host.MakeAsset(Blast("BlastVertical", 2f));
+        BlastHorizontalPrefab = Host.MakeAsset(Blast("BlastHorizontal", 5.6f, 0.5f));
+        BlastVerticalPrefab = Host.MakeAsset(Blast("BlastVertical", 0.5f, 10f));
         IciclePrefab = Host.MakeAsset(IcicleObject(0, 0));
         SafeBlockPrefab = Host.MakeAsset(PlayScenes.Block(null, "SafeBlock", 0, 0, "width_middle"));
 
@@ -151,12 +151,15 @@ public static class Scenes
         return go;
     }
 
-    /// <summary>The middle boss's blast: a warning, then an explosion that kills a character inside it.</summary>
-    static GameObject Blast(string name, float radius)
+    /// <summary>
+    /// The middle boss's blast across the world's origin: a band (its box) that blinks a warning, then
+    /// explodes and kills a character still inside (Obstacle_Explosion, whose own circle is a dot).
+    /// </summary>
+    static GameObject Blast(string name, float w, float h)
     {
         GameObject go = Root(name);
-        go.layer = LayerMask.NameToLayer("Hazard");
-        Circle(go, radius, true);
+        Box(go, w, h, "Hazard", true);
+        Circle(go, 0.01f, true);
         GameObject warning = Make("Warning", go);
         warning.AddComponent<SpriteRenderer>();
         Obstacle_Explosion ob = go.AddComponent<Obstacle_Explosion>();

@@ -18,14 +18,18 @@ public abstract class GameTest
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", PrefsPath);
+        Host.Reset(); // drops the last test's objects and unsaved prefs
         if (File.Exists(PrefsPath)) File.Delete(PrefsPath);
+        UnityEngine.Purchasing.Store.AnswerPaid = false;
         Restart();
     }
 
     /// <summary>Quits and starts the game again on the same prefs file, as a second run of the start.</summary>
     protected static void Restart()
     {
+        PlayerPrefs.Save(); // Unity writes the prefs to disk when the application quits
         Host.Reset();
+        typeof(GooglePlayGames.PlayGamesPlatform).GetField("sInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         foreach (var (type, field) in new[] { (typeof(MainUIManager), "isFirst"), (typeof(SocialPlatformManager), "created"), (typeof(CrossMarketingManager), "checkLogin") })
             type.GetField(field, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, false);
         Scenes.Register();

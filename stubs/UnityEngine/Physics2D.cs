@@ -102,6 +102,8 @@ namespace UnityEngine
                     if (a.body == null && b.body == null) continue;
                     if ((object)a.body == (object)b.body) continue;
                     if (Ignored(a.collider, b.collider)) continue;
+                    // Solid contacts need a dynamic body on one side: a kinematic one meets blocks and kinematic bodies silently.
+                    if (!a.collider.isTrigger && !b.collider.isTrigger && !Dynamic(a.body) && !Dynamic(b.body)) continue;
                     if (a.min.x > b.max.x + TouchSlop || b.min.x > a.max.x + TouchSlop) continue;
                     if (a.min.y > b.max.y + TouchSlop || b.min.y > a.max.y + TouchSlop) continue;
 
@@ -183,6 +185,8 @@ namespace UnityEngine
                 }
             }
         }
+
+        static bool Dynamic(Rigidbody2D body) { return body != null && !body.isKinematic; }
 
         static bool Ignored(Collider2D a, Collider2D b)
         {

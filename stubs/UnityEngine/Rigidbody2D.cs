@@ -22,10 +22,12 @@ namespace UnityEngine
         // Kept only: bodies never rotate here.
         public RigidbodyConstraints2D constraints { get; set; }
 
-        // Impulse: a change of velocity for a mass of 1.
+        // Set in the Inspector (the scenes); an impulse changes the velocity by force / mass.
+        public float mass { get; set; } = 1f;
+
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            m_Velocity = new Vector2(m_Velocity.x + force.x, m_Velocity.y + force.y);
+            m_Velocity = new Vector2(m_Velocity.x + force.x / mass, m_Velocity.y + force.y / mass);
         }
     }
 }
