@@ -10,10 +10,6 @@ public class ADSManager : MonoBehaviour
     static ADSManager sInstance = null;
     AdNetwork adNetwork = new AdNetwork();
 
-    /// <summary>
-    /// A first access builds the object, and the added component's Awake assigns sInstance before this getter
-    /// returns.
-    /// </summary>
     public static ADSManager Instance
     {
         get
@@ -63,10 +59,7 @@ public class ADSManager : MonoBehaviour
         adNetwork.ShowInterstitial();
     }
 
-    /// <summary>
-    /// GameManager.OneMoreYesShowADS freezes time before calling this; a video watched to the end continues
-    /// the run, and OneMoreYes restores the time scale.
-    /// </summary>
+    // GameManager.OneMoreYesShowADS froze time for it; a video watched to the end continues the run.
     public void ShowRewardVideo()
     {
         adNetwork.ShowRewarded(OnRewardVideoEnded);

@@ -63,11 +63,8 @@ public class Arrow : MonoBehaviour, IArrow
             if (isFlying)
             {
                 Vector2 velocity = rigidbody2D.velocity;
-                if (velocity != Vector2.zero)
-                {
-                    float angle = Mathf.Atan2(velocity.y, velocity.x) * Mathf.Rad2Deg;
-                    transform.rotation = Quaternion.Euler(0f, 0f, angle);
-                }
+                float angle = Mathf.Atan2(velocity.y, velocity.x) * Mathf.Rad2Deg;
+                transform.rotation = Quaternion.Euler(0f, 0f, angle);
 
                 Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
                 if (screenPos.x < 0f || screenPos.x > Camera.main.pixelWidth || screenPos.y < 0f)
@@ -105,48 +102,30 @@ public class Arrow : MonoBehaviour, IArrow
         isFlying = true;
     }
 
-    bool IsMoveArrow
-    {
-        get { return Character.Instance != null && Character.Instance.myArrow == this; }
-    }
-
-    // Off screen: the move arrow takes the character to where it is.
+    // The move arrow stops and takes the character to where it is; a multiple arrow's child ends
+    // the shot.
     public virtual void CollisionFunc()
     {
         Blocking();
-        if (IsMoveArrow)
+        if (Character.Instance.myArrow == this)
         {
             Character.Instance.SetTargetPositionForMove(this);
             return;
         }
 
-        // A plain arrow that is not the move arrow (a multiple arrow's child) just ends the shot.
         Character.Instance.isShoot = false;
         Character.Instance.MotionIdle();
         gameObject.SetActive(false);
     }
 
-    // The move arrow sticks where it touches and the character teleports to its edge. Touches
-    // while it is not flying (held on the bow, or already stuck) are ignored.
+    // A multiple arrow's child hurts the enemy it hits. Only the first touch of a flight counts.
     public virtual void OnCollisionEnter2D(Collision2D col)
     {
         if (!isFlying) return;
-        Blocking();
-        if (IsMoveArrow)
+        if (Character.Instance.myArrow != this && col.gameObject.CompareTag("Enemy"))
         {
-            Character.Instance.SetTargetPositionForMove(this);
-            return;
+            col.gameObject.GetComponent<Enemy>().HurtDamage(damage);
         }
-
-        // A multiple arrow's child hurts the enemy it hits and ends the shot.
-        Character.Instance.isShoot = false;
-        Character.Instance.MotionIdle();
-        if (col.gameObject.CompareTag("Enemy"))
-        {
-            Enemy enemy = col.gameObject.GetComponent<Enemy>();
-            if (enemy != null)
-                enemy.HurtDamage(this.damage);
-        }
-        gameObject.SetActive(false);
+        CollisionFunc();
     }
 }

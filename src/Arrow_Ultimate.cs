@@ -1,17 +1,18 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// "Activates 3 random skills": each of its three slots fires one child arrow whose type
+/// "Activates 3 random skills": each of its slots fires one child arrow whose type
 /// MyRandom.GetRandomEARROWTYPE picks when the aim starts.
 /// </summary>
 public class Arrow_Ultimate : MonoBehaviour, IArrow
 {
-    // Three holders; each has one child arrow per type, named after it ("FREEZE", "MULTIPLE",
-    // "POISON", "STRONGER", "EXPLOSION", "LIGHTNING"). A slot's own rotation sets its aim.
+    // Each slot has one child arrow per type, named after it ("FREEZE", "MULTIPLE", ...); the
+    // slot's own rotation sets its aim.
     [SerializeField]
     Transform[] slots = null;
 
-    IArrow[] slotArrows;
+    List<IArrow> picked = new List<IArrow>();
 
     public float shootPower { get; set; }
 
@@ -20,83 +21,57 @@ public class Arrow_Ultimate : MonoBehaviour, IArrow
         get { return gameObject; }
     }
 
-    // The child arrow of this type in the slot, or null.
-    IArrow GetArrow(Transform slot, EARROWTYPE type)
+    // The slot's child arrows, one per type.
+    static IEnumerable<IArrow> Arrows(Transform slot)
     {
-        Transform child = slot.Find(type.ToString());
-        if (child == null) return null;
-        if (type == EARROWTYPE.MULTIPLE)
+        foreach (EARROWTYPE type in System.Enum.GetValues(typeof(EARROWTYPE)))
         {
-            Arrow_Multiple multiple = child.GetComponent<Arrow_Multiple>();
-            if (multiple != null) return multiple;
-            return null;
+            if (type != EARROWTYPE.DEFAULT)
+                yield return slot.Find(type.ToString()).GetComponent<IArrow>();
         }
-        Arrow arrow = child.GetComponent<Arrow>();
-        if (arrow != null) return arrow;
-        return null;
     }
 
     public void Blocking()
     {
-        if (slotArrows == null) return;
-        for (int i = 0; i < slotArrows.Length; i++)
+        foreach (IArrow arrow in picked)
         {
-            if (slotArrows[i] != null) slotArrows[i].Blocking();
+            arrow.Blocking();
         }
     }
 
-    /// <summary>
-    /// Picks a type for each slot, shows only that child arrow and holds it on the bow.
-    /// </summary>
+    // Picks a type for each slot, shows only that child arrow and holds it on the bow.
     public void AimingStart()
     {
-        slotArrows = new IArrow[slots.Length];
-        for (int i = 0; i < slots.Length; i++)
+        picked.Clear();
+        foreach (Transform slot in slots)
         {
-            EARROWTYPE pick = MyRandom.GetRandomEARROWTYPE();
-            foreach (EARROWTYPE type in System.Enum.GetValues(typeof(EARROWTYPE)))
+            string pick = MyRandom.GetRandomEARROWTYPE().ToString();
+            foreach (IArrow arrow in Arrows(slot))
             {
-                if (type == EARROWTYPE.DEFAULT) continue;
-                IArrow arrow = GetArrow(slots[i], type);
-                if (arrow == null) continue;
-
-                if (type == pick)
-                {
-                    if (!arrow.myGameObject.activeSelf) arrow.myGameObject.SetActive(true);
-                    arrow.Blocking();
-                    arrow.AimingStart();
-                    slotArrows[i] = arrow;
-                }
-                else if (arrow.myGameObject.activeSelf)
-                {
-                    arrow.myGameObject.SetActive(false);
-                }
+                arrow.myGameObject.SetActive(arrow.myGameObject.name == pick);
             }
+            IArrow pickedArrow = slot.Find(pick).GetComponent<IArrow>();
+            pickedArrow.AimingStart();
+            picked.Add(pickedArrow);
         }
     }
 
     public void Shoot()
     {
-        if (slotArrows == null) return;
-        for (int i = 0; i < slotArrows.Length; i++)
+        foreach (IArrow arrow in picked)
         {
-            if (slotArrows[i] == null) continue;
-            slotArrows[i].shootPower = shootPower;
-            slotArrows[i].Shoot();
+            arrow.shootPower = shootPower;
+            arrow.Shoot();
         }
     }
 
     // Puts every child arrow back on its slot and stops it.
     public void PositionReset()
     {
-        for (int i = 0; i < slots.Length; i++)
+        foreach (Transform slot in slots)
         {
-            foreach (EARROWTYPE type in System.Enum.GetValues(typeof(EARROWTYPE)))
+            foreach (IArrow arrow in Arrows(slot))
             {
-                if (type == EARROWTYPE.DEFAULT) continue;
-                IArrow arrow = GetArrow(slots[i], type);
-                if (arrow == null) continue;
-
                 arrow.transform.localPosition = Vector3.zero;
                 arrow.transform.localRotation = Quaternion.identity;
                 Arrow_Multiple multiple = arrow as Arrow_Multiple;

@@ -28,16 +28,14 @@ public class BowSlot : MonoBehaviour
     /// <summary>
     /// Reads the owned state from the saved progress: the level stored under the type name
     /// (written by SelectAttackBow and SelectedBowLevelUp), or the owned-name key that
-    /// PlayerInfo.Awake writes for the first bow.
+    /// PlayerInfo.Awake writes for the first bow. isCanBuy stays false: BuyAttackBow sells nothing.
     /// </summary>
     public void CheckIsHave()
     {
-        int haveLevel = ObscuredPrefs.GetInt(TypeKey(myBow.bowType));
+        int haveLevel = ObscuredPrefs.GetInt(myBow.bowType.ToString().ToLowerInvariant());
 
         myBow.isHave = haveLevel >= myBow.level || ObscuredPrefs.GetBool(myBow.bowName);
         myBow.isNextHave = haveLevel > myBow.level;
-        // Nothing is for sale: PlayerInfo.BuyAttackBow never sells.
-        myBow.isCanBuy = false;
     }
 
     public void Select()
@@ -50,22 +48,5 @@ public class BowSlot : MonoBehaviour
     {
         if (anim != null)
             anim.Play("FocusOff");
-    }
-
-    /// <summary>
-    /// The type names PlayerInfo stores the levels under.
-    /// </summary>
-    static string TypeKey(EBOWTYPE type)
-    {
-        switch (type)
-        {
-            case EBOWTYPE.EXPLOSION: return "explosion";
-            case EBOWTYPE.MULTIPLE: return "multiple";
-            case EBOWTYPE.POISON: return "poison";
-            case EBOWTYPE.LIGHTNING: return "lightning";
-            case EBOWTYPE.STRONGER: return "stronger";
-            case EBOWTYPE.FREEZE: return "freeze";
-            default: return "ultimate";
-        }
     }
 }

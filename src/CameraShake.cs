@@ -15,13 +15,8 @@ public class CameraShake : MonoBehaviour
     float shakeAmount = 0f;
     float shakeTime = 0f;
 
-    public void ShakeCamera()
-    {
-        ShakeCamera(0.2f, 0.015f);
-    }
-
     // A shake asked for during another restarts the time with the new values.
-    public void ShakeCamera(float duration, float amount)
+    public void ShakeCamera(float duration = 0.2f, float amount = 0.015f)
     {
         shakeDuration = duration;
         shakeAmount = amount;

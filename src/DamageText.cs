@@ -29,10 +29,7 @@ public class DamageText : MonoBehaviour
 
     public void SetText(int damage)
     {
-        if (text != null)
-        {
-            text.text = damage.ToString();
-        }
+        text.text = damage.ToString();
     }
 
     public void SetPosition(Vector3 pos)
@@ -46,10 +43,6 @@ public class DamageText : MonoBehaviour
     /// </summary>
     void Place()
     {
-        if (mainCamera == null)
-        {
-            mainCamera = Camera.main;
-        }
         transform.position = mainCamera.WorldToScreenPoint(worldPos);
     }
 

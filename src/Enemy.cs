@@ -50,9 +50,6 @@ public class Enemy : MonoBehaviour
         get
         {
             Camera mainCamera = Camera.main;
-            if (mainCamera == null)
-                return false;
-
             Vector3 screenPos = mainCamera.WorldToScreenPoint(transform.position + CheckOffset);
             return screenPos.x >= 0f && screenPos.x <= mainCamera.pixelWidth
                 && screenPos.y >= 0f && screenPos.y <= mainCamera.pixelHeight;
@@ -83,8 +80,8 @@ public class Enemy : MonoBehaviour
 
     public void HurtDamage(int damage)
     {
-        // A dead or hidden enemy takes no more hits, so it dies only once.
-        if (isDie || !gameObject.activeSelf)
+        // A dead (hidden) enemy takes no more hits, so it dies only once.
+        if (!gameObject.activeSelf)
             return;
 
         hp -= damage;
@@ -118,17 +115,13 @@ public class Enemy : MonoBehaviour
 
     public void FreezeAdd(float freezeTime, float slowRatio)
     {
-        if (isDie || !gameObject.activeSelf)
+        if (!gameObject.activeSelf)
             return;
 
         this.freezeTime = freezeTime;
         speedRatio = slowRatio;
         isFreeze = true;
-        SetColor();
-
-        // A new freeze restarts the time rather than adding to it.
-        StopCoroutine("FreezeCoroutine");
-        StartCoroutine("FreezeCoroutine");
+        Restart("FreezeCoroutine");
     }
 
     IEnumerator FreezeCoroutine()
@@ -142,17 +135,21 @@ public class Enemy : MonoBehaviour
 
     public void PoisonAdd(int poisonTime, int damage)
     {
-        if (isDie || !gameObject.activeSelf)
+        if (!gameObject.activeSelf)
             return;
 
         this.poisonTime = poisonTime;
         poisonDamage = damage;
         isPoison = true;
-        SetColor();
+        Restart("PoisonCoroutine");
+    }
 
-        // A new poison restarts the count rather than stacking a second one.
-        StopCoroutine("PoisonCoroutine");
-        StartCoroutine("PoisonCoroutine");
+    // A new effect restarts its time rather than adding a second one.
+    void Restart(string coroutine)
+    {
+        SetColor();
+        StopCoroutine(coroutine);
+        StartCoroutine(coroutine);
     }
 
     IEnumerator PoisonCoroutine()
@@ -176,9 +173,6 @@ public class Enemy : MonoBehaviour
     {
         for (int i = 0; i < spriteRenderers.Length; i++)
         {
-            if (spriteRenderers[i] == null)
-                continue;
-
             if (isFreeze)
                 spriteRenderers[i].color = myColor.enemyFreezeColor;
             else if (isPoison)

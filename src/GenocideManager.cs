@@ -46,12 +46,8 @@ public class GenocideManager : MonoBehaviour
 
     void Spawn()
     {
-        ObjectPool pool = ObjectPoolManager.Instance.GetPool("Enemy");
-        if (pool == null)
-            return;
-
         // Every copy in use means no new enemy this time.
-        GameObject enemyObj = pool.GetObject();
+        GameObject enemyObj = ObjectPoolManager.Instance.GetPool("Enemy").GetObject();
         if (enemyObj == null)
             return;
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// What Character needs of an attack arrow: a single Arrow, or the multiple and ultimate arrows
-/// that carry child arrows.
+/// What Character needs of an attack arrow: an Arrow, or the multiple and ultimate arrows that
+/// carry child arrows.
 /// </summary>
 public interface IArrow
 {

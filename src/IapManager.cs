@@ -7,14 +7,8 @@ using UnityEngine.Purchasing;
 /// </summary>
 public class IapManager : MonoBehaviour
 {
-    public const string PRODUCT_NO_ADS = "no_ads";
-
     static IapManager sInstance = null;
 
-    /// <summary>
-    /// A first access builds the object, and the added component's Awake assigns sInstance before this getter
-    /// returns.
-    /// </summary>
     public static IapManager Instance
     {
         get
@@ -43,7 +37,7 @@ public class IapManager : MonoBehaviour
 
     public void BuyNoAds()
     {
-        Store.Buy(PRODUCT_NO_ADS, OnNoAdsAnswered);
+        Store.Buy("no_ads", OnNoAdsAnswered);
     }
 
     void OnNoAdsAnswered(bool paid)

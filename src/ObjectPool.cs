@@ -20,7 +20,7 @@ public class ObjectPool
     {
         for (int i = 0; i < objects.Count; i++)
         {
-            if (objects[i] != null && !objects[i].activeSelf)
+            if (!objects[i].activeSelf)
             {
                 return objects[i];
             }
@@ -32,7 +32,7 @@ public class ObjectPool
     {
         for (int i = 0; i < objects.Count; i++)
         {
-            if (objects[i] != null && objects[i].activeSelf) objects[i].SetActive(false);
+            objects[i].SetActive(false);
         }
     }
 }

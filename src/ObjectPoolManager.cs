@@ -46,10 +46,7 @@ public class ObjectPoolManager : MonoBehaviour
         poolTable = new Dictionary<string, ObjectPool>();
     }
 
-    /// <summary>
-    /// Makes count inactive copies of the prefab once; a pool already made is kept as it is.
-    /// Without the prefab the pool stays empty.
-    /// </summary>
+    // Makes count inactive copies of the prefab, once: the manager outlives the play scenes.
     public void ReadyPool(string name, int count)
     {
         if (poolTable.ContainsKey(name)) return;
@@ -58,12 +55,9 @@ public class ObjectPoolManager : MonoBehaviour
         poolTable.Add(name, pool);
 
         GameObject prefab = Resources.Load<GameObject>("Prefabs/" + name);
-        if (prefab == null) return;
-
         for (int i = 0; i < count; i++)
         {
-            GameObject obj = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
-            obj.transform.SetParent(transform);
+            GameObject obj = Instantiate(prefab, transform);
             obj.SetActive(false);
             pool.Add(obj);
         }
@@ -71,11 +65,7 @@ public class ObjectPoolManager : MonoBehaviour
 
     public ObjectPool GetPool(string name)
     {
-        if (poolTable.ContainsKey(name))
-        {
-            return poolTable[name];
-        }
-        return null;
+        return poolTable[name];
     }
 
     public void AllInActive()

@@ -40,9 +40,11 @@ public class ParabolaTrajectory : MonoBehaviour
     {
         while (true)
         {
+            // From the first frame on, once the character is awake.
+            yield return null;
             Character character = Character.Instance;
-            if (character != null && character.isAiming && character.touchPad != null
-                && startTrans != null && startTrans.gameObject.activeSelf)
+            lineRenderer.enabled = character.isAiming && startTrans.gameObject.activeSelf;
+            if (lineRenderer.enabled)
             {
                 // The same launch as Arrow.Shoot, then gravity.
                 Vector3 start = startTrans.position;
@@ -53,13 +55,7 @@ public class ParabolaTrajectory : MonoBehaviour
                     float t = timeStep * i;
                     lineRenderer.SetPosition(i, start + velocity * t + gravity * (0.5f * t * t));
                 }
-                lineRenderer.enabled = true;
             }
-            else
-            {
-                lineRenderer.enabled = false;
-            }
-            yield return null;
         }
     }
 }

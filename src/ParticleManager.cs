@@ -47,32 +47,27 @@ public class ParticleManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Readies the effect once, inactive under the manager. One that went away with the scene it
-    /// was parented into (ParticlePlay with a parent) is readied again.
+    /// Readies the effect once, inactive under the manager; again when the one parented away
+    /// (ParticlePlay with a parent) went with its scene.
     /// </summary>
-    public ParticleSystem ReadyParticle(string name)
+    public void ReadyParticle(string name)
     {
-        if (particleTable.ContainsKey(name))
-        {
-            if (particleTable[name] != null)
-                return particleTable[name];
-            particleTable.Remove(name);
-        }
+        if (particleTable.ContainsKey(name) && particleTable[name] != null) return;
 
         GameObject prefab = Resources.Load("Prefabs/Particles/" + name) as GameObject;
-        if (prefab == null) return null;
-
-        GameObject obj = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
-        ParticleSystem ps = obj.GetComponent<ParticleSystem>();
-        if (ps == null) return null;
-
-        obj.transform.SetParent(transform);
-        obj.transform.localScale = Vector3.one;
-        obj.transform.localPosition = Vector3.zero;
-        obj.transform.localRotation = Quaternion.identity;
+        GameObject obj = Instantiate(prefab, transform);
         obj.SetActive(false);
-        particleTable.Add(name, ps);
+        particleTable[name] = obj.GetComponent<ParticleSystem>();
+    }
 
+    // Shows the effect with the given pose.
+    ParticleSystem Place(string name, Vector3 pos, Quaternion rot, Vector3 scale)
+    {
+        ParticleSystem ps = particleTable[name];
+        if (!ps.gameObject.activeSelf) ps.gameObject.SetActive(true);
+        ps.transform.position = pos;
+        ps.transform.rotation = rot;
+        ps.transform.localScale = scale;
         return ps;
     }
 
@@ -80,70 +75,34 @@ public class ParticleManager : MonoBehaviour
     // Emits num particles at once where asked.
     public void ParticleBurst(string name, int num, Vector3 pos, Quaternion rot, Vector3 scale)
     {
-        if (particleTable.ContainsKey(name) && particleTable[name] != null)
-        {
-            ParticleSystem ps = particleTable[name];
-            if (!ps.gameObject.activeSelf) ps.gameObject.SetActive(true);
-            ps.transform.position = pos;
-            ps.transform.rotation = rot;
-            ps.transform.localScale = scale;
-            ps.Emit(num);
-        }
+        Place(name, pos, rot, scale).Emit(num);
     }
+    // The colour stays on the shared instance for later bursts.
     public void ParticleBurst(string name, int num, Vector3 pos, Quaternion rot, Vector3 scale, Color color)
     {
-        if (particleTable.ContainsKey(name) && particleTable[name] != null)
-        {
-            ParticleSystem ps = particleTable[name];
-            if (!ps.gameObject.activeSelf) ps.gameObject.SetActive(true);
-            ps.transform.position = pos;
-            ps.transform.rotation = rot;
-            ps.transform.localScale = scale;
-            // The colour stays on the shared instance for later bursts.
-            ParticleSystem.MainModule main = ps.main;
-            main.startColor = color;
-            ps.Emit(num);
-        }
+        ParticleSystem.MainModule main = particleTable[name].main;
+        main.startColor = color;
+        ParticleBurst(name, num, pos, rot, scale);
     }
     //<---- ParticleBurst
 
     //<---- ParticlePlay
     public void ParticlePlay(string name, Vector3 pos, Quaternion rot, Vector3 scale)
     {
-        if (particleTable.ContainsKey(name) && particleTable[name] != null)
-        {
-            ParticleSystem ps = particleTable[name];
-            if (!ps.gameObject.activeSelf) ps.gameObject.SetActive(true);
-            ps.transform.position = pos;
-            ps.transform.rotation = rot;
-            ps.transform.localScale = scale;
-            ps.Play();
-        }
+        Place(name, pos, rot, scale).Play();
     }
     // The effect stays under this parent afterwards and follows it.
     public void ParticlePlay(string name, Vector3 pos, Quaternion rot, Vector3 scale, Transform parent)
     {
-        if (particleTable.ContainsKey(name) && particleTable[name] != null)
-        {
-            ParticleSystem ps = particleTable[name];
-            if (!ps.gameObject.activeSelf) ps.gameObject.SetActive(true);
-            ps.transform.SetParent(parent, true);
-            ps.transform.position = pos;
-            ps.transform.rotation = rot;
-            ps.transform.localScale = scale;
-            ps.Play();
-        }
+        particleTable[name].transform.SetParent(parent, true);
+        ParticlePlay(name, pos, rot, scale);
     }
     //<---- ParticlePlay
 
     //<---- ParticleStop
     public void ParticleStop(string name)
     {
-        if (particleTable.ContainsKey(name) && particleTable[name] != null)
-        {
-            ParticleSystem ps = particleTable[name];
-            ps.Stop();
-        }
+        particleTable[name].Stop();
     }
     //<---- ParticleStop
 }

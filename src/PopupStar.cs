@@ -13,11 +13,8 @@ public class PopupStar : MonoBehaviour
     [HideInInspector]
     public bool isOver = false;
 
-    int showCount = 0;
-
     public void ShowStarNonAnim(int count)
     {
-        StopCoroutine("ShowStarCoroutine");
         SetStars(count);
         isOver = true;
     }
@@ -25,20 +22,17 @@ public class PopupStar : MonoBehaviour
     public void ShowStar(int count)
     {
         isOver = false;
-        showCount = count;
-        StopCoroutine("ShowStarCoroutine");
-        StartCoroutine("ShowStarCoroutine");
+        StartCoroutine(ShowStarCoroutine(count));
     }
 
-    IEnumerator ShowStarCoroutine()
+    IEnumerator ShowStarCoroutine(int count)
     {
         SetStars(0);
         // The popup freezes the game, so the waits are in real time.
-        for (int i = 0; i < showCount && i < stars.Length; i++)
+        for (int i = 0; i < count; i++)
         {
             yield return new WaitForSecondsRealtime(0.3f);
-            if (stars[i] != null)
-                stars[i].SetActive(true);
+            stars[i].SetActive(true);
         }
         isOver = true;
     }
@@ -47,8 +41,7 @@ public class PopupStar : MonoBehaviour
     {
         for (int i = 0; i < stars.Length; i++)
         {
-            if (stars[i] != null)
-                stars[i].SetActive(i < count);
+            stars[i].SetActive(i < count);
         }
     }
 }

@@ -50,33 +50,22 @@ public class StageGameManager : MonoBehaviour
 
     IEnumerator CheckGoalCoroutine()
     {
-        while (!stageClear)
+        // From the first frame on, once the character is awake; floorReserve is the block it last
+        // landed on.
+        yield return null;
+        while (Character.Instance.floorReserve != goalBlock)
         {
-            // Checked from the first frame on, once every object of the scene is awake.
             yield return null;
-
-            // floorReserve is the block the character last landed on.
-            if (goalBlock != null && Character.Instance.floorReserve == goalBlock)
-            {
-                StageClear();
-            }
         }
-    }
 
-    void StageClear()
-    {
         stageClear = true;
-
         if (stageNum == 20)
         {
             PlayerInfo.Instance.GetUltimateBowPeice(PlayerInfo.Instance.SelectedAttackBowType);
-            if (SocialPlatformManager.Instance != null)
+            SocialPlatformManager.Instance.CheckClearRune();
+            if (HaveAllPieces())
             {
-                SocialPlatformManager.Instance.CheckClearRune();
-                if (HaveAllPieces())
-                {
-                    SocialPlatformManager.Instance.CheckUltBow();
-                }
+                SocialPlatformManager.Instance.CheckUltBow();
             }
         }
 

@@ -12,8 +12,7 @@ public class StageStarShow : MonoBehaviour
     {
         for (int i = 0; i < stars.Length; i++)
         {
-            if (stars[i] != null)
-                stars[i].SetActive(i < count);
+            stars[i].SetActive(i < count);
         }
     }
 }

@@ -20,25 +20,20 @@ public class TargetFollowY : MonoBehaviour
     {
         while (true)
         {
-            if (Character.Instance != null)
-            {
-                float targetY = Character.Instance.transform.position.y + offsetY;
-                if (targetY > transform.position.y)
-                {
-                    SetY(targetY);
-                }
-            }
+            // From the first frame on, once the character is awake.
             yield return null;
+            float targetY = Character.Instance.transform.position.y + offsetY;
+            if (targetY > transform.position.y)
+            {
+                SetY(targetY);
+            }
         }
     }
 
     // Puts it back on the character, lower too (a respawn).
     public void Reset()
     {
-        if (Character.Instance != null)
-        {
-            SetY(Character.Instance.transform.position.y + offsetY);
-        }
+        SetY(Character.Instance.transform.position.y + offsetY);
     }
 
     void SetY(float y)

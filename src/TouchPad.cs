@@ -27,8 +27,6 @@ public class TouchPad : MonoBehaviour
     {
         isTouch = true;
         startPosition = position;
-        ControlNormalizeVector = Vector3.zero;
-        ControlStrength = 0f;
     }
 
     public void TouchDrag(Vector2 position)

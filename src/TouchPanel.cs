@@ -14,7 +14,6 @@ public class TouchPanel : MonoBehaviour, IPointerDownHandler, IDragHandler, IPoi
         if (isPress) return;
 
         Character character = Character.Instance;
-        if (character == null) return;
         if (!character.isShootReady || character.isShoot || character.cantShoot || character.isDie) return;
 
         if (character.isStageMode && character.leftArrowCount <= 0)

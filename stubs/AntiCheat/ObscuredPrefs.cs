@@ -9,13 +9,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     /// <summary>
     /// Each entry is stored in PlayerPrefs under a hash of its key. Its value is written as a type letter and
     /// invariant text (floats as their bit pattern, so they read back bit for bit), XORed with a byte stream
-    /// seeded from the key and then Base64-encoded. A value stored as one type reads as the default for another.
+    /// seeded from the key and then Base64-encoded.
     /// </summary>
     public static class ObscuredPrefs
     {
         public static int GetInt(string key, int defaultValue = 0)
         {
-            string text = Read(key, 'i');
+            string text = Read(key);
             return text == null ? defaultValue : int.Parse(text, CultureInfo.InvariantCulture);
         }
 
@@ -26,7 +26,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static bool GetBool(string key, bool defaultValue = false)
         {
-            string text = Read(key, 'b');
+            string text = Read(key);
             return text == null ? defaultValue : text == "1";
         }
 
@@ -37,7 +37,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static float GetFloat(string key, float defaultValue)
         {
-            string text = Read(key, 'f');
+            string text = Read(key);
             return text == null ? defaultValue : FloatFromText(text);
         }
 
@@ -48,18 +48,18 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static string GetString(string key, string defaultValue)
         {
-            string text = Read(key, 's');
+            string text = Read(key);
             return text == null ? defaultValue : text;
         }
 
         public static void SetString(string key, string value)
         {
-            Write(key, 's', value ?? "");
+            Write(key, 's', value);
         }
 
         public static Vector3 GetVector3(string key, Vector3 defaultValue)
         {
-            string text = Read(key, 'v');
+            string text = Read(key);
             if (text == null)
             {
                 return defaultValue;
@@ -135,25 +135,17 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             PlayerPrefs.SetString(StoredKey(key), Convert.ToBase64String(Scramble(key, bytes)));
         }
 
-        // The stored text of the key if it holds a value of this type, else null.
-        static string Read(string key, char type)
+        // The stored text of the key, else null.
+        static string Read(string key)
         {
             string storedKey = StoredKey(key);
             if (!PlayerPrefs.HasKey(storedKey))
             {
                 return null;
             }
-            byte[] bytes;
-            try
-            {
-                bytes = Scramble(key, Convert.FromBase64String(PlayerPrefs.GetString(storedKey)));
-            }
-            catch (FormatException)
-            {
-                return null;
-            }
+            byte[] bytes = Scramble(key, Convert.FromBase64String(PlayerPrefs.GetString(storedKey)));
             string text = Encoding.UTF8.GetString(bytes);
-            return text.Length > 0 && text[0] == type ? text.Substring(1) : null;
+            return text.Substring(1);
         }
     }
 }

@@ -11,8 +11,7 @@ using System.Threading.Tasks;
 /// <summary>
 /// A minimal HTTP/1.1 server bound to 127.0.0.1 on the port given as its argument. POST /get_url with the form
 /// field game_id answers that game's entry from games.json (beside the program) as JSON, its game_img made an
-/// absolute URL on this server under the request's own Host; an unknown id answers 404 with an error.
-/// GET /img/NAME.png answers a blank placeholder PNG. One request per connection.
+/// absolute URL on this server, and 404 for an unknown id. Any other request answers a blank placeholder PNG. One request per connection.
 /// </summary>
 static class Program
 {
@@ -24,12 +23,7 @@ static class Program
 
     static int Main(string[] args)
     {
-        int port;
-        if (args.Length != 1 || !int.TryParse(args[0], out port) || port < 1 || port > 65535)
-        {
-            Console.Error.WriteLine("usage: CrossMarketingServer PORT");
-            return 2;
-        }
+        int port = int.Parse(args[0]);
         string dataPath = Path.Combine(AppContext.BaseDirectory, "games.json");
         games = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>>(File.ReadAllText(dataPath));
 
@@ -47,139 +41,77 @@ static class Program
     {
         using (client)
         {
-            try
+            NetworkStream stream = client.GetStream();
+            string method, path, body;
+            if (!ReadRequest(stream, out method, out path, out body))
             {
-                NetworkStream stream = client.GetStream();
-                string method, path, host, body;
-                if (!ReadRequest(stream, out method, out path, out host, out body))
-                {
-                    return;
-                }
-                if (host == null)
-                {
-                    host = "127.0.0.1:" + port;
-                }
-                int status;
-                string contentType;
-                byte[] content = Answer(method, path, host, body, out status, out contentType);
-                Console.WriteLine(method + " " + path + " -> " + status);
-                WriteResponse(stream, status, contentType, content);
+                return;
             }
-            catch (IOException)
-            {
-                // The client went away.
-            }
+            Console.WriteLine(method + " " + path);
+            byte[] content = Answer(method, path, body, port);
+            WriteResponse(stream, content == null ? "404 Not Found" : "200 OK", content ?? Encoding.UTF8.GetBytes("{\"error\":\"unknown game_id\"}"));
         }
     }
 
-    static byte[] Answer(string method, string path, string host, string body, out int status, out string contentType)
+    static byte[] Answer(string method, string path, string body, int port)
     {
-        contentType = "application/json; charset=utf-8";
         if (method == "POST" && path == "/get_url")
         {
-            string gameId = FormField(body, "game_id");
-            Dictionary<string, string> game;
-            if (gameId == null || !games.TryGetValue(gameId, out game))
+            Dictionary<string, string> known;
+            if (!games.TryGetValue(FormField(body, "game_id"), out known))
             {
-                status = 404;
-                return Json(new Dictionary<string, string> { { "error", "unknown game_id" } });
+                return null;
             }
-            Dictionary<string, string> entry = new Dictionary<string, string>(game);
-            string img;
-            if (entry.TryGetValue("game_img", out img) && img.StartsWith("/"))
-            {
-                entry["game_img"] = "http://" + host + img;
-            }
-            status = 200;
-            return Json(entry);
+            Dictionary<string, string> entry = new Dictionary<string, string>(known);
+            entry["game_img"] = "http://127.0.0.1:" + port + entry["game_img"];
+            return Encoding.UTF8.GetBytes(JsonSerializer.Serialize(entry));
         }
-        if (method == "GET" && path.StartsWith("/img/") && path.EndsWith(".png") && path.IndexOf('/', 5) < 0)
-        {
-            status = 200;
-            contentType = "image/png";
-            return BlankPng;
-        }
-        status = 404;
-        return Json(new Dictionary<string, string> { { "error", "not found" } });
+        return BlankPng;
     }
 
-    static byte[] Json(Dictionary<string, string> value)
-    {
-        return Encoding.UTF8.GetBytes(JsonSerializer.Serialize(value));
-    }
-
-    // The value of one field of an application/x-www-form-urlencoded body, or null.
+    // The value of one field of an application/x-www-form-urlencoded body.
     static string FormField(string body, string name)
     {
         foreach (string pair in body.Split('&'))
         {
             int eq = pair.IndexOf('=');
-            if (eq > 0 && Decode(pair.Substring(0, eq)) == name)
+            if (pair.Substring(0, eq) == name)
             {
-                return Decode(pair.Substring(eq + 1));
+                return pair.Substring(eq + 1);
             }
         }
         return null;
     }
 
-    static string Decode(string text)
+    // Reads the request line, the headers and a Content-Length body; false for a connection that sends nothing.
+    static bool ReadRequest(Stream stream, out string method, out string path, out string body)
     {
-        return Uri.UnescapeDataString(text.Replace('+', ' '));
-    }
-
-    // Reads the request line, the headers and a Content-Length body; the path is without its query.
-    static bool ReadRequest(Stream stream, out string method, out string path, out string host, out string body)
-    {
-        method = path = host = body = null;
+        method = path = body = null;
         string requestLine = ReadLine(stream);
         if (string.IsNullOrEmpty(requestLine))
         {
             return false;
         }
         string[] parts = requestLine.Split(' ');
-        if (parts.Length < 2)
-        {
-            return false;
-        }
         method = parts[0];
         path = parts[1];
-        int query = path.IndexOf('?');
-        if (query >= 0)
-        {
-            path = path.Substring(0, query);
-        }
         int length = 0;
         string line;
         while (!string.IsNullOrEmpty(line = ReadLine(stream)))
         {
             int colon = line.IndexOf(':');
-            if (colon <= 0)
+            if (line.Substring(0, colon).Equals("Content-Length", StringComparison.OrdinalIgnoreCase))
             {
-                continue;
-            }
-            string name = line.Substring(0, colon).Trim();
-            string value = line.Substring(colon + 1).Trim();
-            if (name.Equals("Host", StringComparison.OrdinalIgnoreCase))
-            {
-                host = value;
-            }
-            else if (name.Equals("Content-Length", StringComparison.OrdinalIgnoreCase))
-            {
-                int.TryParse(value, out length);
+                length = int.Parse(line.Substring(colon + 1));
             }
         }
-        byte[] bytes = new byte[Math.Max(0, Math.Min(length, 1 << 20))];
+        byte[] bytes = new byte[length];
         int read = 0;
-        while (read < bytes.Length)
+        while (read < length)
         {
-            int n = stream.Read(bytes, read, bytes.Length - read);
-            if (n == 0)
-            {
-                break;
-            }
-            read += n;
+            read += stream.Read(bytes, read, length - read);
         }
-        body = Encoding.UTF8.GetString(bytes, 0, read);
+        body = Encoding.UTF8.GetString(bytes);
         return true;
     }
 
@@ -203,11 +135,9 @@ static class Program
         return Encoding.ASCII.GetString(bytes.ToArray());
     }
 
-    static void WriteResponse(Stream stream, int status, string contentType, byte[] content)
+    static void WriteResponse(Stream stream, string status, byte[] content)
     {
-        string reason = status == 200 ? "OK" : "Not Found";
-        string head = "HTTP/1.1 " + status + " " + reason + "\r\n"
-            + "Content-Type: " + contentType + "\r\n"
+        string head = "HTTP/1.1 " + status + "\r\n"
             + "Content-Length: " + content.Length + "\r\n"
             + "Connection: close\r\n\r\n";
         byte[] headBytes = Encoding.ASCII.GetBytes(head);

@@ -29,20 +29,13 @@ namespace GooglePlayGames
         }
 
         // Makes this platform the one behind UnityEngine.Social.
-        public static PlayGamesPlatform Activate()
+        public static void Activate()
         {
             Social.Active = Instance;
-            return Instance;
         }
 
-        // A report before sign-in fails, as the service would refuse it.
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (!player.authenticated)
-            {
-                callback(false);
-                return;
-            }
             long best;
             if (!bestScores.TryGetValue(board, out best) || score > best)
             {
@@ -54,11 +47,6 @@ namespace GooglePlayGames
 
         public void ReportProgress(string achievementID, double progressValue, Action<bool> callback)
         {
-            if (!player.authenticated)
-            {
-                callback(false);
-                return;
-            }
             double kept;
             if (!progress.TryGetValue(achievementID, out kept) || progressValue > kept)
             {
@@ -103,11 +91,8 @@ namespace GooglePlayGames
 
             public void Authenticate(Action<bool> callback)
             {
-                if (!authenticated)
-                {
-                    authenticated = true;
-                    Host.Print("Play Games: signed in as the local player");
-                }
+                authenticated = true;
+                Host.Print("Play Games: signed in as the local player");
                 callback(true);
             }
         }

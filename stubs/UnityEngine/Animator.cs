@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal = 0, UnscaledTime = 2 }
+    public enum AnimatorUpdateMode { UnscaledTime = 2 }
 
     public class Animator : Behaviour
     {

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine API (UnityEngine): plain behaviour that lets the game's scripts run.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,7 +6,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2,
     }
 
@@ -17,7 +15,7 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         /// Kept only; the host's frame step is fixed.
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate { get; set; }
 
         /// Prints "OpenURL <url>".
         public static void OpenURL(string url) { Host.Print("OpenURL " + url); }
@@ -28,7 +26,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
+        public static void Log(object message) { Host.Print(message.ToString()); }
 
         /// Editor-only drawing: does nothing.
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
@@ -43,7 +41,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
     }
 

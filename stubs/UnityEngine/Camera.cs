@@ -16,14 +16,12 @@ namespace UnityEngine
             }
         }
 
-        // Half the view's height in world units.
-        public float orthographicSize { get; set; } = 5f;
-
         public int pixelWidth { get { return 720; } }
 
         public int pixelHeight { get { return 1280; } }
 
-        float PixelsPerUnit { get { return pixelHeight / (2f * orthographicSize); } }
+        // The view is 10 world units high.
+        float PixelsPerUnit { get { return pixelHeight / 10f; } }
 
         // Pixels from the bottom-left corner; z is the depth in front of the camera.
         public Vector3 WorldToScreenPoint(Vector3 position)

@@ -5,13 +5,10 @@ namespace UnityEngine
     {
         internal Collision2D(Collider2D other, Rigidbody2D otherBody)
         {
-            collider = other;
             // As in Unity: the other body's object when it has one, else the collider's.
             gameObject = otherBody != null ? otherBody.gameObject : other.gameObject;
             transform = gameObject.transform;
         }
-
-        public Collider2D collider { get; private set; }
 
         public GameObject gameObject { get; private set; }
 

@@ -58,11 +58,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = Messages.Find(GetType(), methodName, false);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Host.Print("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
             return Scheduler.Start(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
 
@@ -137,7 +132,7 @@ namespace UnityEngine
         {
             MethodInfo m = Find(mb.GetType(), name, withArg);
             if (m == null) return null;
-            object[] args = m.GetParameters().Length == 1 ? new object[] { arg } : null;
+            object[] args = withArg ? new object[] { arg } : null;
             try
             {
                 return m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null);
@@ -149,7 +144,7 @@ namespace UnityEngine
             }
         }
 
-        /// The most derived method of that name with no parameter (or, if withArg, preferably one parameter).
+        /// The most derived method of that name with no parameter (or, if withArg, one parameter).
         internal static MethodInfo Find(Type type, string name, bool withArg)
         {
             Dictionary<string, MethodInfo> byName;
@@ -159,17 +154,8 @@ namespace UnityEngine
             if (byName.TryGetValue(key, out found)) return found;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                MethodInfo none = null, one = null;
                 foreach (MethodInfo m in t.GetMethods(flags))
-                {
-                    if (m.Name != name || m.IsGenericMethodDefinition) continue;
-                    int n = m.GetParameters().Length;
-                    if (n == 0 && none == null) none = m;
-                    if (n == 1 && one == null) one = m;
-                }
-                found = withArg && one != null ? one : none;
-            }
+                    if (m.Name == name && m.GetParameters().Length == (withArg ? 1 : 0)) found = m;
             byName[key] = found;
             return found;
         }

@@ -28,12 +28,9 @@ namespace UnityEngine
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     /// A yield that keeps the coroutine waiting while keepWaiting is true (checked once per frame).
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction
@@ -70,7 +67,6 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            if (routine == null) return null;
             if (owner.m_Destroyed || !owner.gameObject.activeInHierarchy)
             {
                 Host.Print("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");

@@ -54,7 +54,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (m_Destroyed || m_ActiveSelf == value) return;
+            if (m_ActiveSelf == value) return;
             bool was = activeInHierarchy;
             m_ActiveSelf = value;
             bool now = activeInHierarchy;
@@ -65,7 +65,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component
         {
             if (typeof(T) == typeof(RectTransform)) return (T)(Component)ToRectTransform();
-            if (typeof(T) == typeof(Transform)) return null;
             var c = (Component)Activator.CreateInstance(typeof(T), true);
             c.m_GameObject = this;
             m_Components.Add(c);
@@ -78,9 +77,7 @@ namespace UnityEngine
         RectTransform ToRectTransform()
         {
             Transform old = transform;
-            RectTransform rt = old as RectTransform;
-            if (!ReferenceEquals(rt, null)) return rt;
-            rt = new RectTransform();
+            RectTransform rt = new RectTransform();
             rt.m_GameObject = this;
             rt.m_LocalPosition = old.m_LocalPosition;
             rt.m_LocalRotation = old.m_LocalRotation;
@@ -157,7 +154,6 @@ namespace UnityEngine
         /// Calls a message (any access, on the script's type or its bases) on each script of this object.
         internal void SendMessageToScripts(string method, object arg)
         {
-            if (m_Destroyed) return;
             foreach (Component c in m_Components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;

@@ -29,8 +29,6 @@ namespace UnityEngine
         static readonly Dictionary<int, Func<IEnumerable<GameObject>>> s_Scenes = new Dictionary<int, Func<IEnumerable<GameObject>>>();
         static readonly List<MonoBehaviour> s_PendingStarts = new List<MonoBehaviour>();
         static readonly List<Object> s_PendingDestroys = new List<Object>();
-        static bool s_PointerDown;
-        static bool s_Dragging;
         static Vector2 s_PointerPosition;
 
         /// Registers the builder of a scene: it makes inactive roots, fills their fields and returns the roots,
@@ -63,12 +61,9 @@ namespace UnityEngine
             {
                 FieldInfo f = t.GetField(field, flags);
                 if (f == null) continue;
-                if (value != null && !f.FieldType.IsInstanceOfType(value) && value is IConvertible)
-                    value = f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : Convert.ChangeType(value, f.FieldType);
                 f.SetValue(target, value);
                 return;
             }
-            throw new ArgumentException("No field '" + field + "' on " + target.GetType().Name);
         }
 
         /// Loads scene 0 now.
@@ -124,11 +119,11 @@ namespace UnityEngine
             Phase = 0;
         }
 
-        /// Frames until that much unscaled time has passed (stops early if QuitRequested).
+        /// Frames until that much unscaled time has passed.
         public static void Run(float seconds)
         {
             int frames = (int)Math.Round(seconds / FrameTime);
-            for (int i = 0; i < frames && !QuitRequested; i++) Step();
+            for (int i = 0; i < frames; i++) Step();
         }
 
         /// Input.GetKeyDown(key) is true during the next frame only.
@@ -136,10 +131,8 @@ namespace UnityEngine
 
         public static void PointerDown(Vector2 screen)
         {
-            s_PointerDown = true;
-            s_Dragging = false;
             s_PointerPosition = screen;
-            var data = new PointerEventData { position = screen, delta = Vector2.zero };
+            var data = new PointerEventData { position = screen };
             foreach (IPointerDownHandler h in ActiveComponents<IPointerDownHandler>())
                 Dispatch(() => h.OnPointerDown(data), h, "OnPointerDown");
         }
@@ -148,34 +141,20 @@ namespace UnityEngine
         {
             Vector2 delta = screen - s_PointerPosition;
             s_PointerPosition = screen;
-            if (!s_PointerDown) return;
             var data = new PointerEventData { position = screen, delta = delta };
-            if (!s_Dragging)
-            {
-                s_Dragging = true;
-                foreach (IBeginDragHandler h in ActiveComponents<IBeginDragHandler>())
-                    Dispatch(() => h.OnBeginDrag(data), h, "OnBeginDrag");
-            }
             foreach (IDragHandler h in ActiveComponents<IDragHandler>())
                 Dispatch(() => h.OnDrag(data), h, "OnDrag");
         }
 
         public static void PointerUp()
         {
-            if (!s_PointerDown) return;
-            var data = new PointerEventData { position = s_PointerPosition, delta = Vector2.zero };
+            var data = new PointerEventData { position = s_PointerPosition };
             foreach (IPointerUpHandler h in ActiveComponents<IPointerUpHandler>())
                 Dispatch(() => h.OnPointerUp(data), h, "OnPointerUp");
-            if (s_Dragging)
-                foreach (IEndDragHandler h in ActiveComponents<IEndDragHandler>())
-                    Dispatch(() => h.OnEndDrag(data), h, "OnEndDrag");
-            s_PointerDown = false;
-            s_Dragging = false;
         }
 
         static void Dispatch(Action call, object handler, string what)
         {
-            if (!(handler is MonoBehaviour)) return;
             try { call(); }
             catch (Exception e) { ReportException(e, handler.GetType().Name + "." + what); }
         }
@@ -213,11 +192,8 @@ namespace UnityEngine
             Phase = 0;
             QuitRequested = false;
             CurrentScene = -1;
-            Application.targetFrameRate = -1;
             Input.s_Pressed.Clear();
             Input.s_Down.Clear();
-            s_PointerDown = false;
-            s_Dragging = false;
             s_PointerPosition = Vector2.zero;
             PlayerPrefs.DropCache();
         }
@@ -245,7 +221,7 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             foreach (GameObject go in s_Objects)
-                if (!go.m_Destroyed && !go.m_IsAsset && go.name == name) return go;
+                if (!go.m_IsAsset && go.name == name) return go;
             return null;
         }
 
@@ -283,10 +259,6 @@ namespace UnityEngine
 
         internal static void QueueDestroy(Object obj)
         {
-            if (ReferenceEquals(obj, null) || obj.m_Destroyed || obj.m_PendingDestroy) return;
-            GameObject go = obj as GameObject;
-            if (!ReferenceEquals(go, null) && go.m_IsAsset) return;
-            if (!(obj is GameObject) && !(obj is Component)) return;
             obj.m_PendingDestroy = true;
             s_PendingDestroys.Add(obj);
         }
@@ -314,8 +286,7 @@ namespace UnityEngine
                 t.m_Parent = null;
                 return;
             }
-            Component c = obj as Component;
-            if (ReferenceEquals(c, null) || c.m_Destroyed || c is Transform) return;
+            Component c = (Component)obj;
             MonoBehaviour mb = c as MonoBehaviour;
             if (!ReferenceEquals(mb, null))
             {
@@ -352,17 +323,11 @@ namespace UnityEngine
         /// Destroys every scene object not kept by DontDestroyOnLoad, builds the scene and activates its roots.
         static void LoadSceneNow(int index)
         {
-            Func<IEnumerable<GameObject>> build;
-            if (!s_Scenes.TryGetValue(index, out build))
-            {
-                Print("Scene with build index " + index + " couldn't be loaded: no builder registered");
-                return;
-            }
             foreach (GameObject go in s_Objects.ToArray())
                 if (!go.m_Destroyed && !go.m_IsAsset && !go.m_KeepOnLoad && ReferenceEquals(go.transform.m_Parent, null))
                     DestroyNow(go);
             CurrentScene = index;
-            var roots = new List<GameObject>(build());
+            var roots = new List<GameObject>(s_Scenes[index]());
             foreach (GameObject root in roots) root.SetActive(true);
         }
     }

@@ -5,10 +5,10 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        // Index = layer number; null = unused slot. Layers 0-5 are Unity's built-in ones.
+        // Index = layer number; null = unused slot. Layers 0 and 5 are Unity's built-in ones.
         static readonly string[] layerNames =
         {
-            "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
+            "Default", null, null, null, null, "UI", null, null,
             "Character", "CharacterHitBox", "MoveCharacter", "Block", "Enemy", "Arrow", "Hazard",
         };
 
@@ -22,8 +22,7 @@ namespace UnityEngine
             int mask = 0;
             foreach (string name in layerNames)
             {
-                int layer = NameToLayer(name);
-                if (layer >= 0) mask |= 1 << layer;
+                mask |= 1 << NameToLayer(name);
             }
             return mask;
         }

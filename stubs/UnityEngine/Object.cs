@@ -45,8 +45,8 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
-            if (ReferenceEquals(go, null) && target is Component) go = ((Component)target).gameObject;
-            if (!ReferenceEquals(go, null)) go.m_KeepOnLoad = true;
+            if (ReferenceEquals(go, null)) go = ((Component)target).gameObject;
+            go.m_KeepOnLoad = true;
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -71,11 +71,8 @@ namespace UnityEngine
     {
         internal static T Clone<T>(T original, Transform parent, bool placed, Vector3 position, Quaternion rotation) where T : Object
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject;
-            Component comp = original as Component;
-            if (ReferenceEquals(src, null) && !ReferenceEquals(comp, null)) src = comp.gameObject;
-            if (ReferenceEquals(src, null)) throw new NotSupportedException("Instantiate of a " + original.GetType().Name);
+            if (ReferenceEquals(src, null)) src = ((Component)(Object)original).gameObject;
 
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
@@ -115,7 +112,6 @@ namespace UnityEngine
             for (int i = 1; i < src.m_Components.Count; i++)
             {
                 Component c = src.m_Components[i];
-                if (c.m_Destroyed) continue;
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.m_GameObject = go;
                 go.m_Components.Add(copy);

@@ -3,9 +3,7 @@ namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        Color startColor = Color.white;
-
-        public MainModule main { get { return new MainModule(this); } }
+        public MainModule main { get { return new MainModule(); } }
 
         public void Play()
         {
@@ -19,21 +17,9 @@ namespace UnityEngine
         {
         }
 
-        // As in Unity, a handle whose setters change the system itself.
         public struct MainModule
         {
-            readonly ParticleSystem system;
-
-            internal MainModule(ParticleSystem system)
-            {
-                this.system = system;
-            }
-
-            public Color startColor
-            {
-                get { return system.startColor; }
-                set { system.startColor = value; }
-            }
+            public Color startColor { get; set; }
         }
     }
 }

@@ -19,18 +19,10 @@ namespace UnityEngine
 
         public static Vector2 gravity { get { return new Vector2(0f, Gravity); } }
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            if (ignore)
-            {
-                ignoredLayers[layer1] |= 1 << layer2;
-                ignoredLayers[layer2] |= 1 << layer1;
-            }
-            else
-            {
-                ignoredLayers[layer1] &= ~(1 << layer2);
-                ignoredLayers[layer2] &= ~(1 << layer1);
-            }
+            ignoredLayers[layer1] |= 1 << layer2;
+            ignoredLayers[layer2] |= 1 << layer1;
         }
 
         // The nearest enabled solid collider in layerMask along the ray; a ray starting inside one hits it at the origin.
@@ -38,7 +30,6 @@ namespace UnityEngine
         {
             RaycastHit2D hit = new RaycastHit2D();
             float length = (float)Math.Sqrt(direction.x * direction.x + direction.y * direction.y);
-            if (length == 0f) return hit;
             Vector2 d = new Vector2(direction.x / length, direction.y / length);
 
             float best = float.PositiveInfinity;

@@ -9,7 +9,7 @@ namespace UnityEngine
 
         public int sortingOrder { get; set; }
 
-        public string sortingLayerName { get; set; } = "Default";
+        public string sortingLayerName { get; set; }
 
         // Placeholder art: one world unit square, scaled by the transform.
         public Bounds bounds
@@ -22,7 +22,7 @@ namespace UnityEngine
                     Vector3 s = p.localScale;
                     scale = new Vector3(scale.x * s.x, scale.y * s.y, scale.z * s.z);
                 }
-                return new Bounds(transform.position, new Vector3(Math.Abs(scale.x), Math.Abs(scale.y), 0f));
+                return new Bounds { size = new Vector3(Math.Abs(scale.x), Math.Abs(scale.y), 0f) };
             }
         }
     }
@@ -36,26 +36,14 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        [NonSerialized] Vector3[] positions;
+        public int positionCount { get; set; }
 
-        public Color startColor { get; set; } = Color.white;
-
-        public Color endColor { get; set; } = Color.white;
-
-        public int positionCount { get; set; } = 2;
-
-        // As in Unity, an index past positionCount is ignored.
         public void SetPosition(int index, Vector3 position)
         {
-            if (index < 0 || index >= positionCount) return;
-            if (positions == null || positions.Length < positionCount) Array.Resize(ref positions, positionCount);
-            positions[index] = position;
         }
 
         public void SetColors(Color start, Color end)
         {
-            startColor = start;
-            endColor = end;
         }
     }
 }

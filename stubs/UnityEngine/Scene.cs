@@ -18,21 +18,18 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
 
-        /// What the host registered under that path, else null.
+        /// What the host registered under that path.
         public static Object Load(string path)
         {
-            Object asset;
-            return s_Assets.TryGetValue(path, out asset) ? asset : null;
+            return s_Assets[path];
         }
 
-        /// What the host registered; an unregistered AudioClip, Sprite or RuntimeAnimatorController is a blank
-        /// placeholder named after the path (missing art); anything else unregistered is null.
+        /// What the host registered; anything unregistered (an AudioClip, Sprite or RuntimeAnimatorController) is
+        /// a blank placeholder named after the path (missing art).
         public static T Load<T>(string path) where T : Object
         {
             Object asset;
             if (s_Assets.TryGetValue(path, out asset)) return asset as T;
-            if (typeof(T) != typeof(AudioClip) && typeof(T) != typeof(Sprite) && typeof(T) != typeof(RuntimeAnimatorController))
-                return null;
             T placeholder = (T)Activator.CreateInstance(typeof(T));
             placeholder.name = path;
             s_Assets[path] = placeholder;

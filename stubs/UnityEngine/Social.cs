@@ -11,29 +11,17 @@ namespace UnityEngine
 
         public static ILocalUser localUser
         {
-            get { return Platform.localUser; }
+            get { return Active.localUser; }
         }
 
         public static void ShowLeaderboardUI()
         {
-            Platform.ShowLeaderboardUI();
+            Active.ShowLeaderboardUI();
         }
 
         public static void ShowAchievementsUI()
         {
-            Platform.ShowAchievementsUI();
-        }
-
-        static ISocialPlatform Platform
-        {
-            get
-            {
-                if (Active == null)
-                {
-                    throw new InvalidOperationException("No social platform is active: call PlayGamesPlatform.Activate() first.");
-                }
-                return Active;
-            }
+            Active.ShowAchievementsUI();
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Texture and Texture2D: image bytes kept as downloaded; nothing is decoded or drawn.
+// Stand-in for UnityEngine.Texture and Texture2D: nothing is decoded or drawn.
 namespace UnityEngine
 {
     public class Texture : Object
@@ -7,11 +7,5 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        internal Texture2D(byte[] data)
-        {
-            this.data = data;
-        }
-
-        internal byte[] data;
     }
 }

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine API (UnityEngine): plain behaviour that lets the game's scripts run.
-using System;
-
 namespace UnityEngine
 {
     /// Frame time: every host frame is Host.FrameTime of unscaled time.
@@ -22,13 +20,10 @@ namespace UnityEngine
         /// Scaled seconds of the physics step (one step per frame while timeScale > 0).
         public static float fixedDeltaTime { get { return s_FixedDelta; } }
 
-        /// Scaled seconds since the host started.
-        public static float time { get { return (float)s_Time; } }
-
         public static float timeScale
         {
             get { return s_TimeScale; }
-            set { s_TimeScale = Math.Max(0f, value); }
+            set { s_TimeScale = value; }
         }
 
         internal static void Reset()

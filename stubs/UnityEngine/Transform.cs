@@ -51,10 +51,8 @@ namespace UnityEngine
         {
             Vector3 p = ReferenceEquals(m_Parent, null) ? point : m_Parent.InverseTransformPoint(point);
             p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
-            return new Vector3(Divide(p.x, m_LocalScale.x), Divide(p.y, m_LocalScale.y), Divide(p.z, m_LocalScale.z));
+            return new Vector3(p.x / m_LocalScale.x, p.y / m_LocalScale.y, p.z / m_LocalScale.z);
         }
-
-        static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
 
         public Transform parent
         {
@@ -66,10 +64,7 @@ namespace UnityEngine
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
-            if (parent == null) parent = null;
             if (ReferenceEquals(parent, m_Parent)) return;
-            for (Transform t = parent; !ReferenceEquals(t, null); t = t.m_Parent)
-                if (ReferenceEquals(t, this)) return;
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;
@@ -82,44 +77,31 @@ namespace UnityEngine
                 position = worldPosition;
                 rotation = worldRotation;
                 Vector3 ps = ReferenceEquals(parent, null) ? Vector3.one : parent.lossyScale;
-                m_LocalScale = new Vector3(ps.x == 0f ? worldScale.x : worldScale.x / ps.x,
-                                           ps.y == 0f ? worldScale.y : worldScale.y / ps.y,
-                                           ps.z == 0f ? worldScale.z : worldScale.z / ps.z);
+                m_LocalScale = new Vector3(worldScale.x / ps.x, worldScale.y / ps.y, worldScale.z / ps.z);
             }
             bool nowActive = gameObject.activeInHierarchy;
             if (!wasActive && nowActive) Lifecycle.Activate(gameObject);
             else if (wasActive && !nowActive) Lifecycle.Deactivate(gameObject);
         }
 
-        /// A child by name, or by a path of names separated by '/'.
+        /// A child by name.
         public Transform Find(string name)
         {
-            Transform current = this;
-            foreach (string part in name.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform child in current.m_Children)
-                    if (child.gameObject.name == part) { next = child; break; }
-                if (ReferenceEquals(next, null)) return null;
-                current = next;
-            }
-            return current;
+            foreach (Transform child in m_Children)
+                if (child.gameObject.name == name) return child;
+            return null;
         }
 
         [Obsolete("FindChild has been deprecated. Use Find instead")]
         public Transform FindChild(string name) { return Find(name); }
 
-        public int GetSiblingIndex()
-        {
-            return ReferenceEquals(m_Parent, null) ? 0 : m_Parent.m_Children.IndexOf(this);
-        }
+        public int GetSiblingIndex() { return m_Parent.m_Children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
         {
-            if (ReferenceEquals(m_Parent, null)) return;
             List<Transform> siblings = m_Parent.m_Children;
             siblings.Remove(this);
-            siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
+            siblings.Insert(Math.Min(index, siblings.Count), this);
         }
 
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
@@ -142,6 +124,6 @@ namespace UnityEngine
         internal RectTransform() { }
 
         /// With the default centre anchors this is the local position.
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+        public Vector3 anchoredPosition3D { set { localPosition = value; } }
     }
 }

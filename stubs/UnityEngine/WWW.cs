@@ -43,7 +43,7 @@ namespace UnityEngine
 
         public string text { get { Finish(); return Encoding.UTF8.GetString(bytes); } }
 
-        public Texture2D texture { get { Finish(); return new Texture2D(bytes); } }
+        public Texture2D texture { get { Finish(); return new Texture2D(); } }
 
         public void Dispose()
         {
@@ -78,14 +78,12 @@ namespace UnityEngine
         // WWW_HOST_MAP: comma-separated "host=host[:port]" pairs, e.g. "203.0.113.10=127.0.0.1:8765".
         static string MapHost(string url)
         {
-            string map = Environment.GetEnvironmentVariable("WWW_HOST_MAP");
-            Uri uri;
-            if (string.IsNullOrEmpty(map) || !Uri.TryCreate(url, UriKind.Absolute, out uri)) return url;
-            foreach (string entry in map.Split(','))
+            Uri uri = new Uri(url);
+            foreach (string entry in Environment.GetEnvironmentVariable("WWW_HOST_MAP").Split(','))
             {
                 int eq = entry.IndexOf('=');
-                if (eq < 0 || !string.Equals(entry.Substring(0, eq).Trim(), uri.Host, StringComparison.OrdinalIgnoreCase)) continue;
-                string target = entry.Substring(eq + 1).Trim();
+                if (entry.Substring(0, eq) != uri.Host) continue;
+                string target = entry.Substring(eq + 1);
                 UriBuilder builder = new UriBuilder(uri);
                 int colon = target.LastIndexOf(':');
                 if (colon >= 0)
