@@ -129,6 +129,7 @@ public static class MainMenuScene
         sel.LockedObj = Label(n + "Locked", selGo, "LOCKED").gameObject;
         sel.SelectObj = Label(n + "Select", selGo, "SELECT").gameObject;
         sel.NoMoneyObj = Label(n + "NoMoney", selGo, "NO MONEY").gameObject;
+        sel.NoMoneyObj.SetActive(false);
         sel.HaveNextWeaponObj = Label(n + "HaveBetter", selGo, "YOU HAVE A BETTER BOW").gameObject;
         sel.bowNameText = Label(n + "BowName", selGo);
         sel.bowLevelText = Label(n + "BowLevel", selGo);

@@ -21,21 +21,17 @@ public class Arrow_Ultimate : MonoBehaviour, IArrow
         get { return gameObject; }
     }
 
-    // The slot's child arrows, one per type.
-    static IEnumerable<IArrow> Arrows(Transform slot)
+    // The slot's child arrow of type t, from FREEZE (1) to LIGHTNING.
+    static IArrow SlotArrow(Transform slot, int t)
     {
-        foreach (EARROWTYPE type in System.Enum.GetValues(typeof(EARROWTYPE)))
-        {
-            if (type != EARROWTYPE.DEFAULT)
-                yield return slot.Find(type.ToString()).GetComponent<IArrow>();
-        }
+        return slot.Find(((EARROWTYPE)t).ToString()).GetComponent<IArrow>();
     }
 
     public void Blocking()
     {
-        foreach (IArrow arrow in picked)
+        for (int i = 0; i < picked.Count; i++)
         {
-            arrow.Blocking();
+            picked[i].Blocking();
         }
     }
 
@@ -43,14 +39,15 @@ public class Arrow_Ultimate : MonoBehaviour, IArrow
     public void AimingStart()
     {
         picked.Clear();
-        foreach (Transform slot in slots)
+        for (int i = 0; i < slots.Length; i++)
         {
             string pick = MyRandom.GetRandomEARROWTYPE().ToString();
-            foreach (IArrow arrow in Arrows(slot))
+            for (int t = (int)EARROWTYPE.FREEZE; t <= (int)EARROWTYPE.LIGHTNING; t++)
             {
+                IArrow arrow = SlotArrow(slots[i], t);
                 arrow.myGameObject.SetActive(arrow.myGameObject.name == pick);
             }
-            IArrow pickedArrow = slot.Find(pick).GetComponent<IArrow>();
+            IArrow pickedArrow = slots[i].Find(pick).GetComponent<IArrow>();
             pickedArrow.AimingStart();
             picked.Add(pickedArrow);
         }
@@ -58,20 +55,21 @@ public class Arrow_Ultimate : MonoBehaviour, IArrow
 
     public void Shoot()
     {
-        foreach (IArrow arrow in picked)
+        for (int i = 0; i < picked.Count; i++)
         {
-            arrow.shootPower = shootPower;
-            arrow.Shoot();
+            picked[i].shootPower = shootPower;
+            picked[i].Shoot();
         }
     }
 
     // Puts every child arrow back on its slot and stops it.
     public void PositionReset()
     {
-        foreach (Transform slot in slots)
+        for (int i = 0; i < slots.Length; i++)
         {
-            foreach (IArrow arrow in Arrows(slot))
+            for (int t = (int)EARROWTYPE.FREEZE; t <= (int)EARROWTYPE.LIGHTNING; t++)
             {
+                IArrow arrow = SlotArrow(slots[i], t);
                 arrow.transform.localPosition = Vector3.zero;
                 arrow.transform.localRotation = Quaternion.identity;
                 Arrow_Multiple multiple = arrow as Arrow_Multiple;

@@ -27,12 +27,12 @@ public class BowSlot : MonoBehaviour
 
     /// <summary>
     /// Reads the owned state from the saved progress: the level stored under the type name
-    /// (written by SelectAttackBow and SelectedBowLevelUp), or the owned-name key that
-    /// PlayerInfo.Awake writes for the first bow. isCanBuy stays false: BuyAttackBow sells nothing.
+    /// (written by SelectAttackBow and SelectedBowLevelUp, 1 until then, as the menu reads it), or the
+    /// owned-name key that PlayerInfo.Awake writes for the first bow. isCanBuy stays false: BuyAttackBow sells nothing.
     /// </summary>
     public void CheckIsHave()
     {
-        int haveLevel = ObscuredPrefs.GetInt(myBow.bowType.ToString().ToLowerInvariant());
+        int haveLevel = ObscuredPrefs.GetInt(myBow.bowType.ToString().ToLowerInvariant(), 1);
 
         myBow.isHave = haveLevel >= myBow.level || ObscuredPrefs.GetBool(myBow.bowName);
         myBow.isNextHave = haveLevel > myBow.level;

@@ -70,9 +70,10 @@ public class ObjectPoolManager : MonoBehaviour
 
     public void AllInActive()
     {
-        foreach (ObjectPool pool in poolTable.Values)
+        List<ObjectPool> pools = new List<ObjectPool>(poolTable.Values);
+        for (int i = 0; i < pools.Count; i++)
         {
-            pool.AllInActive();
+            pools[i].AllInActive();
         }
     }
 }

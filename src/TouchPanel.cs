@@ -9,9 +9,13 @@ public class TouchPanel : MonoBehaviour, IPointerDownHandler, IDragHandler, IPoi
 {
     bool isPress = false;
 
+    /// <summary>
+    /// A press under a popup that froze the game (pause, clear, failed, game over) does nothing:
+    /// in the scene the popup covers the touch surface.
+    /// </summary>
     public void OnPointerDown(PointerEventData eventData)
     {
-        if (isPress) return;
+        if (isPress || Time.timeScale == 0f) return;
 
         Character character = Character.Instance;
         if (!character.isShootReady || character.isShoot || character.cantShoot || character.isDie) return;

@@ -120,11 +120,18 @@ public class MenuJobTests : GameTest
         Assert.Equal("Level 2", Txt("ExplosionBowLevel"));
         Assert.True(On("ExplosionLocked"));
         Assert.False(On("ExplosionPlay") || On("ExplosionSelect"));
+        Assert.False(Obj("StrongerNoMoney").activeSelf); // the scripts only ever hide it
 
         Play("click BowUpgrade BuyBow", "wait 0.2");
         Assert.True(On("ExplosionLocked"));
         Assert.Equal(0, ObscuredPrefs.GetInt("explosion", 0));
         Assert.Equal("Explosion_Bow1", (string)PlayerInfo.Instance.SelectedBowName);
+
+        // Every type's first tier is owned from the start, as the menu plays it at level 1.
+        Play("click BowUpgrade OnPoisonPanel", "wait 0.5");
+        Assert.Equal("Poison_Bow1", Txt("PoisonBowName"));
+        Assert.True(On("PoisonSelect"));
+        Assert.False(On("PoisonLocked"));
 
         Play("click MainUI UpgradeSceneOff");
         Assert.True(On("MainScene"));

@@ -155,6 +155,9 @@ public class PlayJobTests : GameTest
         Assert.True(On("Pause"));
         Assert.False(On("InGame"));
         Assert.Equal(0f, Time.timeScale);
+        int paused = Host.Output.Count;
+        Shoot(ToBlock2);
+        Assert.Equal(0, Since(paused, "Sound: pullbowstring"));
         Play("click GameManager GamePause");
         Assert.False(On("Pause"));
         Assert.True(On("InGame"));
@@ -187,11 +190,15 @@ public class PlayJobTests : GameTest
         Assert.True(On("ClearStar1") && On("ClearStar2") && On("ClearStar3"));
         Assert.True(ObscuredPrefs.GetBool("explosionstage1"));
         Assert.Equal(3, ObscuredPrefs.GetInt("explosionStar1"));
+        Shoot(ToBlock2); // under the popup: no shot
+        Assert.Equal("6", Text("ArrowsLeft"));
 
         Play("click UI StageModeNext", "wait 1");
         Assert.Equal(2, Host.CurrentScene);
         Assert.Equal("STAGE 2", Text("StageLabel"));
         Assert.Equal("8", Text("ArrowsLeft"));
+        Shoot(ToBlock2);
+        Assert.Equal("7", Text("ArrowsLeft"));
         NoErrors();
     }
 
@@ -274,16 +281,16 @@ public class PlayJobTests : GameTest
     {
         StartStage("explosion", 1);
         for (int i = 0; i < 8; i++) Shoot(Down, "1");
-        Play("wait 1");
         Assert.Equal("0", Text("ArrowsLeft"));
+        Play("down 360 640"); // before the popup
+        Assert.True(On("NotEnoughArrow"));
+        Assert.False(Ch.isAiming);
+        Play("up", "wait 1");
         Assert.True(On("PopupFailed"));
         Assert.False(On("PopupClear"));
         Assert.False(Obj("FailedNext").GetComponent<Button>().enabled); // no stars on this stage yet
         Assert.True(Printed("Ad: interstitial shown"));
-        Play("down 360 640");
-        Assert.True(On("NotEnoughArrow"));
-        Assert.False(Ch.isAiming);
-        Play("up", "click UI StageModeRetry", "wait 1");
+        Play("click UI StageModeRetry", "wait 1");
         Assert.Equal("8", Text("ArrowsLeft"));
         Assert.False(On("PopupFailed"));
     }
