@@ -2,10 +2,10 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 
 /// <summary>
-/// Buys the no-ads product from the store. MainUIManager.NoADSBuy raises the load block before asking, and
-/// the store's answer, paid or not, lowers it again.
+/// Buys the no-ads product from the store (Unity IAP). MainUIManager.NoADSBuy raises the load block before
+/// asking, and the store's answer, paid or failed, lowers it again.
 /// </summary>
-public class IapManager : MonoBehaviour
+public class IapManager : MonoBehaviour, IStoreListener
 {
     static IapManager sInstance = null;
 
@@ -22,12 +22,20 @@ public class IapManager : MonoBehaviour
         }
     }
 
+    const string kProductNoAds = "no_ads";
+
+    IStoreController storeController;
+
     void Awake()
     {
         if (sInstance == null)
         {
             sInstance = this;
             DontDestroyOnLoad(gameObject);
+
+            ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+            builder.AddProduct(kProductNoAds, ProductType.NonConsumable);
+            UnityPurchasing.Initialize(this, builder);
         }
         else
         {
@@ -37,17 +45,36 @@ public class IapManager : MonoBehaviour
 
     public void BuyNoAds()
     {
-        Store.Buy("no_ads", OnNoAdsAnswered);
+        // The store may not have answered Initialize yet: then there is nothing to buy from.
+        if (storeController == null)
+        {
+            MainUIManager.Instance.LoadBlockOff();
+            return;
+        }
+        storeController.InitiatePurchase(kProductNoAds);
     }
 
-    void OnNoAdsAnswered(bool paid)
+    public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
     {
-        // Only a paid answer removes the ads, for good: PlayerInfo saves it.
-        if (paid)
-        {
-            PlayerInfo.Instance.BuyNoAds();
-            MainUIManager.Instance.InActiveNoADSButton();
-        }
+        storeController = controller;
+    }
+
+    public void OnInitializeFailed(InitializationFailureReason error)
+    {
+        Debug.Log("IAP init failed: " + error);
+    }
+
+    // Only a paid answer removes the ads, for good: PlayerInfo saves it.
+    public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
+    {
+        PlayerInfo.Instance.BuyNoAds();
+        MainUIManager.Instance.InActiveNoADSButton();
+        MainUIManager.Instance.LoadBlockOff();
+        return PurchaseProcessingResult.Complete;
+    }
+
+    public void OnPurchaseFailed(Product i, PurchaseFailureReason p)
+    {
         MainUIManager.Instance.LoadBlockOff();
     }
 }

@@ -20,7 +20,7 @@ public abstract class GameTest
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", PrefsPath);
         Host.Reset(); // drops the last test's objects and unsaved prefs
         if (File.Exists(PrefsPath)) File.Delete(PrefsPath);
-        UnityEngine.Purchasing.Store.AnswerPaid = false;
+        UnityEngine.Purchasing.UnityPurchasing.AnswerPaid = false;
         Restart();
     }
 

@@ -383,12 +383,12 @@ public class MenuJobTests : GameTest
     [Fact]
     public void PaidNoAds_HidesTheButtonAndTheBannerForGood()
     {
-        UnityEngine.Purchasing.Store.AnswerPaid = true;
+        UnityEngine.Purchasing.UnityPurchasing.AnswerPaid = true;
         Play("click MainUI NoADSBuy");
         Assert.True(Printed("Store: purchase of no_ads paid"));
         Assert.False(On("NoADS") || On("TouchBlock"));
 
-        UnityEngine.Purchasing.Store.AnswerPaid = false;
+        UnityEngine.Purchasing.UnityPurchasing.AnswerPaid = false;
         Restart();
         Assert.False(On("NoADS"));
         Play("click MainUI StartGameInfinity", "wait 0.5");
