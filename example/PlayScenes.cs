@@ -342,7 +342,9 @@ public static class PlayScenes
         Set(ui, "touchBlockObj", Make("TouchBlock", go));
         Set(ui, "loadingObj", Label("Loading", go, "Loading...").gameObject);
         Set(ui, "mainCamera", cam);
-        Set(ui, "tripleSelecter", Make("TripleSelecter", go).AddComponent<TripleSelecter>());
+        GameObject triple = Make("TripleSelecter", go);
+        triple.SetActive(false); // shown by every third CallTripleSelecter
+        Set(ui, "tripleSelecter", triple.AddComponent<TripleSelecter>());
 
         GameObject inGame = Make("InGame", go);
         Set(ui, "inGameObj", inGame);

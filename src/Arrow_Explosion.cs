@@ -8,7 +8,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class Arrow_Explosion : Arrow
 {
     SplashDamage spDmg;
-    [HideInInspector] public int splashDamage;
+    [HideInInspector] public int splashDamage = 1;
     [HideInInspector] public int level=1;
 
     public override void Awake()

@@ -33,8 +33,8 @@ public class BackGroundLooping : MonoBehaviour
     {
         transform = GetComponent<Transform>();
 
-        // Filled from child renderers only when the inspector left the array unset.
-        if (sprites == null)
+        // Filled from child renderers only when the inspector left the array unset or empty.
+        if (sprites == null || sprites.Length == 0)
         {
             sprites = GetComponentsInChildren<SpriteRenderer>();
         }
@@ -101,11 +101,10 @@ public class BackGroundLooping : MonoBehaviour
             // climbing again does not shift it twice.
             if(prevPosition.y != newPos.y && maxHeight < newPos.y)
             {
-                maxHeight = newPos.y;
-
-                // Negative when the character climbed, so the sprites move down by the climb times
+                // Negative: the climb above the previous best, so the sprites move down by it times
                 // moveRatio.
-                var gap = prevPosition.y - newPos.y;          // 캐릭터의 이동량
+                var gap = maxHeight - newPos.y;          // 캐릭터의 이동량
+                maxHeight = newPos.y;
                 if(gap < 0)
                 {
                     gap *= moveRatio;

@@ -24,8 +24,9 @@ public class BlockDisposable : MonoBehaviour
 
     private void OnEnable()
     {
-        // Each enable adds a new Animator, so a reused object builds up extra Animator components.
-        anim = gameObject.AddComponent<Animator>();
+        // The Animator is added once; a reused object keeps it and only gets its controller again.
+        if (anim == null)
+            anim = gameObject.AddComponent<Animator>();
         // Only these two block names get a break controller; others play no animation.
         if (bts.blockName == "width_middle")
         {
@@ -61,6 +62,9 @@ public class BlockDisposable : MonoBehaviour
 
         while (true)
         {
+            // Without an Animator or a controller the clip never plays, so the block hides at once.
+            if (anim == null || anim.runtimeAnimatorController == null)
+                break;
             if (anim != null)
             {
                 AnimatorStateInfo info = anim.GetCurrentAnimatorStateInfo(0);

@@ -22,7 +22,8 @@ public class BlockSmite : MonoBehaviour
 
     private void OnEnable()
     {
-        anim = gameObject.AddComponent<Animator>();
+        if (anim == null)
+            anim = gameObject.AddComponent<Animator>();
         // Both the base names and their _break variants map to the same controller.
         if (bts.blockName == "width_middle" || bts.blockName == "width_middle_break")
         {
@@ -58,12 +59,14 @@ public class BlockSmite : MonoBehaviour
 
         while (true)
         {
+            // Without an Animator or a controller the clip never plays, so the block hides at once.
+            if (anim == null || anim.runtimeAnimatorController == null)
+                break;
             if (anim != null)
             {
                 AnimatorStateInfo info = anim.GetCurrentAnimatorStateInfo(0);
 
-                // Ends when the clip completes its first pass; without an Animator the coroutine
-                // never ends.
+                // Ends when the clip completes its first pass.
                 if (info.normalizedTime >= 1.0f)
                 {
                     break;

@@ -124,15 +124,15 @@ public class BowUpgrade : MonoBehaviour {
     // 활 구매하기
     public void BuyBow() {
         // The Selecter is looked up afresh each time because the active panel can change between
-        // calls; nowOnPanel must be set before this runs.
-        selecter = nowOnPanel.GetComponentInChildren<Selecter>();
+        // calls; with no panel shown (a type without one) there is none to ask.
+        selecter = nowOnPanel != null ? nowOnPanel.GetComponentInChildren<Selecter>() : null;
         if (selecter != null) selecter.BuyBow();
         selecter = null;
     }
 
     // 활 선택하기
     public void SelectBow() {
-        selecter = nowOnPanel.GetComponentInChildren<Selecter>();
+        selecter = nowOnPanel != null ? nowOnPanel.GetComponentInChildren<Selecter>() : null;
         if (selecter != null) selecter.SelectBow();
         selecter = null;
     }

@@ -1077,7 +1077,8 @@ public class Character : MonoBehaviour
 
         InvincibleOn();
 
-        // The extra safe block is placed 0.5 below the respawn point at x 0.
+        // The game's first reset (its start) only clears isFirst; on the respawn after it the extra
+        // safe block is placed 0.5 below the respawn point at x 0.
         if (!isGenocideMode && !isFirst)
         {
             if (oneMoreSafeBlockSrc != null)
@@ -1086,6 +1087,10 @@ public class Character : MonoBehaviour
             }
 
             isFirst = true;
+        }
+        else
+        {
+            isFirst = false;
         }
     }
 
@@ -1515,6 +1520,8 @@ public class Character : MonoBehaviour
 
         isInvincible = true;
 
+        // A blink still running from an earlier call would share the timer, so it is stopped first.
+        StopCoroutine("BlinkCoroutine");
         StartCoroutine("BlinkCoroutine");
     }
 

@@ -84,6 +84,7 @@ public class CrossMarketingManager : MonoBehaviour
         {
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
 
     IEnumerator GetTexture(string link) //이미지를 가져올 코루틴 함수

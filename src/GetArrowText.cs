@@ -54,6 +54,8 @@ public class GetArrowText : MonoBehaviour
 
         yield return new WaitForSeconds(0.8f);
 
+        // Back to the start, so the next enable rises again.
+        modelTrans.localPosition = tempPos;
         gameObject.SetActive(false);
     }
 }

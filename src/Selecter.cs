@@ -131,13 +131,14 @@ public class Selecter : MonoBehaviour {
     }
 
     private void OnEnable() {
+        // The snap target is this object's world position at enable time, set before the
+        // coroutines take their first step; if it moves later, snapping still aims at the old
+        // point.
+        myPos = transform.position;
         // Coroutines are started by name so OnDisable can stop them by the same names; renaming a
         // method means updating both strings.
         StartCoroutine("SelectCumtomize");
         StartCoroutine("AutoPositionRevision");
-        // The snap target is this object's world position at enable time; if it moves later,
-        // snapping still aims at the old point.
-        myPos = transform.position;
 
         ReLoadSkin();
     }
@@ -228,6 +229,9 @@ public class Selecter : MonoBehaviour {
                     if (SelectObj != null && SelectObj.activeSelf == true)
                         SelectObj.SetActive(false);
 
+                    // 구매 UI 판단
+                    if (BuyObj != null && BuyObj.activeSelf == false)
+                        BuyObj.SetActive(true);
                 } else {
                     // 잠김 UI 판단
                     if (LockedObj != null && LockedObj.activeSelf == false)
@@ -241,8 +245,7 @@ public class Selecter : MonoBehaviour {
                     if (SelectObj != null && SelectObj.activeSelf == true)
                         SelectObj.SetActive(false);
 
-                    // BuyObj is hidden only for locked bows; the buyable branch leaves it in
-                    // whatever state it already had.
+                    // 구매 UI 판단
                     if (BuyObj != null && BuyObj.activeSelf == true)
                         BuyObj.SetActive(false);
                 }

@@ -57,10 +57,10 @@ public class SplashDamage : MonoBehaviour
     {
         if (!isAttackActive)
             return;
-        // Each enemy still inside takes a flat 1 damage, whatever splashDamage holds.
+        // Each enemy still inside takes the arrow's splash damage.
         for (int i = 0; i < setEnemy.Count; i++)
         {
-            setEnemy[i].HurtDamage(1);
+            setEnemy[i].HurtDamage(myArrow.splashDamage);
         }
     }
 }

@@ -48,7 +48,8 @@ public class SpriteParticleManager : MonoBehaviour
     /// </summary>
     public SpriteParticle ReadyParticle(string name)
     {
-        if (particleTable.ContainsKey(name))
+        // An effect played under a parent that was destroyed since is made again.
+        if (particleTable.ContainsKey(name) && particleTable[name] != null)
         {
             return particleTable[name];
         }
@@ -68,14 +69,14 @@ public class SpriteParticleManager : MonoBehaviour
         obj.transform.localRotation = Quaternion.identity;
         // It is left inactive so its self-hiding coroutine does not start until it is played.
         obj.SetActive(false);
-        particleTable.Add(name, sp);
+        particleTable[name] = sp;
 
         return sp;
     }
 
     public SpriteParticle GetParticleSystem(string name)
     {
-        if (particleTable.ContainsKey(name))
+        if (particleTable.ContainsKey(name) && particleTable[name] != null)
         {
             return particleTable[name];
         }
@@ -93,7 +94,7 @@ public class SpriteParticleManager : MonoBehaviour
         obj.transform.localRotation = Quaternion.identity;
         // Unlike ReadyParticle, the instance stays active, so its coroutine starts now and it
         // hides itself near the end of its animation.
-        particleTable.Add(name, sp);
+        particleTable[name] = sp;
 
         return sp;
     }
@@ -171,7 +172,8 @@ public class SpriteParticleManager : MonoBehaviour
             SpriteParticle sp = particleTable[name];
             if (!sp.gameObject.activeSelf) sp.gameObject.SetActive(true);
             // Keeping the world pose is overwritten by the next lines; the effect stays under this
-            // parent afterwards and is not moved back under the manager.
+            // parent afterwards and is not moved back under the manager, so it goes when the parent
+            // does, and ReadyParticle makes it again.
             sp.transform.SetParent(parent, true);
             sp.transform.position = pos;
             sp.transform.rotation = rot;

@@ -396,7 +396,8 @@ public class UIManager : MonoBehaviour
         {
             scoreScene.SetActive(true);
         }
-        // Texts start at zero and are counted up by the coroutine.
+        // Texts start at zero; the coroutine counts up the best and the run's score, then shows
+        // the total.
         if (totalScoreText != null)
         {
             totalScoreText.text = string.Format("总计{0:F1}M", 0);
@@ -467,6 +468,10 @@ public class UIManager : MonoBehaviour
             }
             if (ratio >= 1.0f) break;
             yield return null;
+        }
+        if (totalScoreText != null)
+        {
+            totalScoreText.text = string.Format("总计{0:F1}M", (float)PlayerInfo.Instance.TotalScore);
         }
         ADSManager.Instance.ShowInterstitial();
         TouchBlockOff();
@@ -576,13 +581,14 @@ public class UIManager : MonoBehaviour
     public void CallTripleSelecter()
     {
         ++tripleSelecterCallCount;
-        // The time scale is set to zero on every third call. The counter resets only when
+        // Every third call freezes the game and shows the selecter. The counter resets only when
         // tripleSelecter is assigned.
         if (tripleSelecterCallCount >= 3)
         {
             Time.timeScale = 0.0f;
             if (tripleSelecter != null)
             {
+                tripleSelecter.gameObject.SetActive(true);
                 tripleSelecterCallCount = 0;
             }
         }

@@ -122,12 +122,14 @@ public class PlayJobTests : GameTest
         Assert.Equal(!adsRemoved, On("OneMoreYesAd"));
         Assert.Equal(adsRemoved, On("OneMoreYesText"));
         Assert.Equal(0f, Time.timeScale);
+        Assert.Null(Obj("SafeBlock(Clone)"));
 
         Play("click GameManager OneMoreYesShowADS", "wait 1");
         Assert.True(Printed("Ad: rewarded video shown"));
         Assert.False(On("OneMore"));
         Assert.False(Ch.isDie);
         Assert.Equal(0.75f, Ch.transform.position.y, 2); // back where the last shot left from
+        Assert.Equal(0.25f, Obj("SafeBlock(Clone)").transform.position.y, 2); // the extra safe block, 0.5 below
         Assert.Equal(1f, Time.timeScale);
 
         Shoot(OffTheRight, "4");
@@ -172,6 +174,12 @@ public class PlayJobTests : GameTest
         Assert.Equal(1, Since(mark, "Sound: click_0"));
         Assert.Equal(1, Since(mark, "Sound: BGM_01"));
         Assert.True(AudioManager.Instance.bgmSource.isPlaying);
+
+        Play("click UI CallTripleSelecter", "click UI CallTripleSelecter");
+        Assert.False(On("TripleSelecter"));
+        Play("click UI CallTripleSelecter"); // every third call freezes the game under the selecter
+        Assert.True(On("TripleSelecter"));
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]
